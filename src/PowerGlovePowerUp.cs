@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class PowerGlovePowerUp : PowerUp {
+    protected override void OnTriggerEnter2D(Collider2D collision) {
+        base.OnTriggerEnter2D(collision);
+
+        Player p = collision.GetComponent<Player>();
+
+        if (p) {
+            p.PickUp(1);
+            p.SetPickup(GetComponent<SpriteRenderer>().sprite);
+            p.canPush = true;
+
+            gameObject.SetActive(false);
+            active = false;
+            
+            EventTracker.achievementProgress.Invoke(AchievementType.PushPowerUp);
+        }
+    }
+}
