@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Audio;
+using Alchemy;
 
 [RequireComponent(typeof(AudioSource))]
 public class AudioManager : Singleton<AudioManager>
@@ -39,7 +40,7 @@ public class AudioManager : Singleton<AudioManager>
 			// Leaving the menus for gameplay picks the music style of the current room.
 			if (oldPanel == Panel.Difficulty || oldPanel == Panel.MainMenu)
 			{
-				if (newPanel == Panel.None)
+				if (newPanel == Panel.InGame)
 				{
 					SwitchTo(GameManager.Instance.currentRoom.style);
 				}

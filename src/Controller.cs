@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.Events;
+using Alchemy;
 
 /// <summary>
 /// Maps a KeyCode to a sprite id, used only when xbController is set.

@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
+using Alchemy;
 
 public class CreditsPanel : MonoBehaviour {
   [SerializeField] Button mainMenuButton;

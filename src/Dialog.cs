@@ -1,5 +1,4 @@
 using Alchemy;
-using InteractData;
 using UnityEngine;
 
 /// <summary>

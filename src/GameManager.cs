@@ -104,7 +104,7 @@ public class GameManager : Singleton<GameManager>
             Message m = new Message(
                         Localizer.Instance.Get("start new game", "-"),
                         () => { UIManager.SetPanel(Panel.Difficulty); },
-                        () => { }
+                        () => { }, null, null
                 );
             ModalPanel.Instance.Register(m);
         }
@@ -127,6 +127,7 @@ public class GameManager : Singleton<GameManager>
             map.UnlockAll();
 
         player.Resurrect();
+        AchievementTracker.Instance.Initialize();
         GoToRoom(firstRoom, 0);
         inGame = true;
         SaveGame();
@@ -338,9 +339,8 @@ public class GameManager : Singleton<GameManager>
     {
         Settings.difficulty = (Difficulty)PlayerPrefs.GetInt("Difficulty");
 
-        // Only Hard and Hardcore lock the map and Normal unlocks it; any other value leaves the
-        // map as it is.
-        if (Settings.difficulty == Difficulty.Hard || Settings.difficulty == Difficulty.Hardcore)
+        // Only Normal unlocks the whole map; every other difficulty locks it, as in NewGame.
+        if (Settings.difficulty == Difficulty.Casual || Settings.difficulty == Difficulty.Hardcore)
             map.LockAll();
         else if (Settings.difficulty == Difficulty.Normal)
             map.UnlockAll();

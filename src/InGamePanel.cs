@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Alchemy.Inspector;
 
 /// <summary>
 /// Shows player health as heart images and wires the pause button and pause key to the game

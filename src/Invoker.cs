@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Alchemy;
 
 public class Invoker : Singleton<Invoker>
 {

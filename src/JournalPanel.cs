@@ -2,6 +2,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
+using Alchemy;
 
 /// <summary>
 /// Paged journal view that also tracks unlocks and reports completion.

@@ -36,6 +36,56 @@ public class Local : MonoBehaviour
     }
 }
 
+/// <summary>
+/// Holds the entries of Resources/Localization.xml, read on the first lookup, and the language they
+/// are shown in. A name with no entry is logged and comes back as it is.
+/// </summary>
+public class Localizer : Singleton<Localizer>
+{
+    public string currentLanguage = "En";
+    public UnityEngine.Events.UnityAction langaugeChangedAction;
+
+    private Dictionary<string, LocalText> texts;
+
+    /// <summary>
+    /// The language "-" stands for currentLanguage.
+    /// </summary>
+    public string Get(string name, string language = "-")
+    {
+        if (texts == null)
+        {
+            texts = new Dictionary<string, LocalText>();
+            foreach (XElement node in XDocument.Parse(Resources.Load<TextAsset>("Localization").text).Root.Elements())
+            {
+                LocalText entry = new LocalText(node);
+                texts.Add(entry.Name, entry);
+            }
+        }
+
+        LocalText text;
+        if (!texts.TryGetValue(name, out text))
+        {
+            Debug.LogError("No localization entry named " + name);
+            return name;
+        }
+
+        return text.Get(language == "-" ? currentLanguage : language);
+    }
+
+    public string GetCurrent(string name)
+    {
+        return Get(name, currentLanguage);
+    }
+
+    public void ChangeLanguage(string lang)
+    {
+        currentLanguage = lang;
+
+        if (langaugeChangedAction != null)
+            langaugeChangedAction();
+    }
+}
+
 public class LocalText
 {
     public string Name;

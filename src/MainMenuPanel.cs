@@ -3,7 +3,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using System.Collections;
 using Alchemy;
-using Alchemy.Inspector;
 
 public class MainMenuPanel : MonoBehaviour
 {
@@ -78,7 +77,7 @@ public class MainMenuPanel : MonoBehaviour
 
     void Quit()
     {
-        ModalPanel.Instance.Register(new Message(Localizer.Instance.Get("want to quit", "-"), () => Application.Quit(), () => { }));
+        ModalPanel.Instance.Register(new Message(Localizer.Instance.Get("want to quit", "-"), () => Application.Quit(), () => { }, null, null));
     }
 
     private void Update()

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Alchemy;
 using UnityEngine.EventSystems;
-using Alchemy.Inspector;
 
 /// <summary>
 /// Map rooms are hidden by setting their image colour to clear; visibility on unlock depends on

@@ -61,7 +61,7 @@ public class PauseMenuPanel : MonoBehaviour
             }, () =>
             {
 
-            }));
+            }, null, null));
     }
 
     private void RestartFromCheckpoint()
@@ -81,7 +81,7 @@ public class PauseMenuPanel : MonoBehaviour
             }, () =>
             {
 
-            }));
+            }, null, null));
     }
 
     private void JournalPressed()

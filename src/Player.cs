@@ -124,7 +124,7 @@ public class Player : Entity {
 
     private void OnEnable() {
         // Opening a UI panel keeps the player disabled so no input is read behind it.
-        if (UIManager.currentPanel != Panel.Null) {
+        if (UIManager.currentPanel != Panel.InGame) {
             enabled = false;
         }
     }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Alchemy;
 
 /// <summary>
 /// Base collectible: plays its sound, records progress, shows a control hint and unlocks its

@@ -202,7 +202,7 @@ public class Room : MonoBehaviour
 		{
 			entity.Reset();
 		}
-        // The highlight waits 0.1 s and applies only in-game on Adventure difficulty.
+        // The highlight waits 0.1 s and applies only in-game on Casual difficulty.
         StartCoroutine(HighlightThis());
         if(Singleton<GameManager>.Instance.inGame)
             Singleton<AudioManager>.Instance.SwitchTo(style);
@@ -211,7 +211,7 @@ public class Room : MonoBehaviour
     IEnumerator HighlightThis()
     {
        yield return new WaitForSeconds(0.1f);
-       if(Singleton<GameManager>.Instance.inGame && Settings.difficulty == Difficulty.Adventure)
+       if(Singleton<GameManager>.Instance.inGame && Settings.difficulty == Difficulty.Casual)
             map.HighlightRoom(this);
     }
     public void SetRoom()

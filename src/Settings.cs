@@ -1,17 +1,12 @@
 using UnityEngine;
 
-public enum Difficulty
-{
-    Adventure,
-    Joke
-}
 public static class Settings
 {
     public static int language = 0;
     /// <summary>
-    /// Global static state. Rooms highlight the map only on Adventure.
+    /// Global static state. Rooms highlight the map only on Casual.
     /// </summary>
-    public static Difficulty difficulty = Difficulty.Adventure;
+    public static Difficulty difficulty = Difficulty.Casual;
 
     public static bool adsRemoved = true;
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
+using Alchemy;
 
 /// <summary>
 /// Raised with the tracked object each time it is marked done. It is static, so listeners need no

@@ -1,0 +1,117 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using Alchemy;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Does what the Unity player does for the game: loads the scene, runs the frames and hands over
+/// the user's input. After each command it prints one line of what the screen would show.
+/// </summary>
+public class Host
+{
+    public void Load()
+    {
+        Runtime.Load(Scene.Build, typeof(GameManager).Assembly);
+        Runtime.Step();
+    }
+
+    /// <summary>KEY[+KEY...] [frames], click NAME, set NAME VALUE, or wait SECONDS.</summary>
+    public string Do(string command)
+    {
+        string[] words = command.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        switch (words[0].ToLowerInvariant())
+        {
+            case "click":
+                Click(words[1]);
+                break;
+            case "set":
+                SetControl(words[1], words[2]);
+                break;
+            case "wait":
+                Runtime.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                break;
+            default:
+                Hold(words[0], words.Length > 1 ? int.Parse(words[1]) : 1);
+                break;
+        }
+        return Status();
+    }
+
+    private static void Hold(string keys, int frames)
+    {
+        KeyCode[] codes = keys.Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToArray();
+        foreach (KeyCode k in codes)
+            Input.Press(k);
+        for (int i = 0; i < frames && !Runtime.quitRequested; i++)
+            Runtime.Step();
+        foreach (KeyCode k in codes)
+            Input.Release(k);
+        Runtime.Step();
+    }
+
+    private static T Find<T>(string name) where T : Component
+    {
+        return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name && (!(c is Behaviour b) || b.enabled));
+    }
+
+    /// <summary>A pointer click: Mouse0 goes down, the button is selected and clicked, Mouse0 comes up.</summary>
+    private static void Click(string name)
+    {
+        Button button = Find<Button>(name);
+        if (!button)
+        {
+            Console.WriteLine("No button " + name + " on screen.");
+            return;
+        }
+        if (!button.IsInteractable())
+        {
+            Console.WriteLine(name + " can't be clicked now.");
+            return;
+        }
+        Input.Press(KeyCode.Mouse0);
+        button.Select();
+        button.onClick.Invoke();
+        Runtime.Step();
+        Input.Release(KeyCode.Mouse0);
+        Runtime.Step();
+    }
+
+    /// <summary>Sets a slider, toggle or dropdown as a user would.</summary>
+    private static void SetControl(string name, string value)
+    {
+        if (Find<Slider>(name) is Slider slider && slider)
+            slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+        else if (Find<Toggle>(name) is Toggle toggle && toggle)
+            toggle.isOn = value == "on" || value == "true" || value == "1";
+        else if (Find<Dropdown>(name) is Dropdown drop && drop)
+        {
+            int index = drop.options.FindIndex(o => o.text == value);
+            drop.value = index >= 0 ? index : int.Parse(value);
+        }
+        else
+        {
+            Console.WriteLine("No control " + name + " on screen.");
+            return;
+        }
+        Runtime.Step();
+    }
+
+    /// <summary>The time, the panel, the open question, the dialog page, the room, the player.</summary>
+    public string Status()
+    {
+        string line = "[" + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "s] panel=" + UIManager.currentPanel;
+        ModalPanel modal = ModalPanel.Instance;
+        if (modal && modal.question != null)
+            line += " modal=\"" + modal.question + "\"";
+        if (UIManager.currentPanel == Panel.Dialog)
+            line += " dialog=\"" + Scene.dialogText.text + "\"";
+        GameManager game = GameManager.Instance;
+        if (game && game.currentRoom)
+            line += " room=" + game.currentRoom.name;
+        if (game && game.inGame && game.player)
+            line += " player=" + game.player.transform.position + " hp=" + game.player.health + "/" + game.player.maxHealth;
+        return line;
+    }
+}
