@@ -56,6 +56,12 @@ public class Host
         return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name && (!(c is Behaviour b) || b.enabled));
     }
 
+    /// <summary>The label on the button of that name.</summary>
+    private static string ButtonLabel(string button)
+    {
+        return Find<Button>(button).GetComponentInChildren<Text>().text;
+    }
+
     /// <summary>A pointer click: Mouse0 goes down, the button is selected and clicked, Mouse0 comes up.</summary>
     private static void Click(string name)
     {
@@ -102,16 +108,30 @@ public class Host
     public string Status()
     {
         string line = "[" + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "s] panel=" + UIManager.currentPanel;
+        GameObject selected = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+        if (selected && selected.activeInHierarchy && selected.GetComponentInChildren<Text>() is Text label && label)
+            line += " selected=" + selected.name + " \"" + label.text + "\"";
         ModalPanel modal = ModalPanel.Instance;
         if (modal && modal.question != null)
             line += " modal=\"" + modal.question + "\"";
         if (UIManager.currentPanel == Panel.Dialog)
             line += " dialog=\"" + Scene.dialogText.text + "\"";
+        if (UIManager.currentPanel == Panel.Journal)
+            line += " journal=\"" + Find<TMPro.TextMeshProUGUI>("EntryNo").text + ": " + Find<TMPro.TextMeshProUGUI>("Entry").text + "\"";
+        if (UIManager.currentPanel == Panel.Pause)
+            line += " progress=" + string.Join(" ", new[] { "Progress", "JumpProgress", "PushProgress", "ExplosiveProgress", "SprintProgress", "HealthProgress" }.Select(n => Find<Text>(n).text));
+        if (UIManager.currentPanel == Panel.KeyBindings)
+            line += " keys=" + string.Join(" ", UnityEngine.Object.FindObjectsOfType<KeyPanel>().Select(k => k.type + ":" + ButtonLabel(k.type + "1") + "/" + ButtonLabel(k.type + "2")));
+        if (UIManager.currentPanel == Panel.Ending)
+            line += " ending=\"" + Find<Text>("Ending").text + "\"";
         GameManager game = GameManager.Instance;
         if (game && game.currentRoom)
             line += " room=" + game.currentRoom.name;
         if (game && game.inGame && game.player)
             line += " player=" + game.player.transform.position + " hp=" + game.player.health + "/" + game.player.maxHealth;
+        var music = (AudioSource)Runtime.Get(AudioManager.Instance, "musicSource");
+        if (music.isPlaying)
+            line += " music=\"" + music.clip.name + "\"";
         return line;
     }
 }

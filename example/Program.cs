@@ -18,5 +18,7 @@ public static class Program
                 continue;
             Console.WriteLine(host.Do(line));
         }
+        if (Runtime.quitRequested)
+            Console.WriteLine("The game has quit.");
     }
 }

@@ -53,7 +53,7 @@ public static partial class Scene
         player = Add<Player>(go, ("upperBody", upperBody), ("gun", gun),
             ("walkDustPrefab", Dust("WalkDust")), ("doubleJumpDustPrefab", Dust("JumpDust")),
             ("pickupSprite", Add<SpriteRenderer>(Obj("PickupSprite", go.transform, 0, 1.5f))),
-            ("jumpSpeed", 0.35f), ("speed", 0.1f), ("gravity", -1f), ("terminalVelocity", 0.4f), ("maxHealth", 3), ("health", 3),
+            ("jumpSpeed", 0.35f), ("jumpCount", 1), ("wallJumpCount", 0), ("speed", 0.1f), ("gravity", -1f), ("terminalVelocity", 0.4f), ("maxHealth", 3), ("health", 3),
             ("fallMask", (LayerMask)groundMask), ("forwardMask", (LayerMask)(groundMask)), ("upMask", (LayerMask)groundMask));
         Checks(player, 0.3f, 1);
     }
