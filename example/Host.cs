@@ -14,7 +14,16 @@ public class Host
     public void Load()
     {
         Runtime.Load(Scene.Build, typeof(GameManager).Assembly);
+        foreach (Entity entity in UnityEngine.Object.FindObjectsOfType<Entity>())
+            Report(entity);
         Runtime.Step();
+    }
+
+    /// <summary>Prints the hits and deaths of an entity, as the screen would show them.</summary>
+    public static void Report(Entity entity)
+    {
+        entity.gotHitEvent.AddListener(e => Debug.Log(e.name + " is hit, health " + e.health));
+        entity.diedEvent.AddListener(e => Debug.Log(e.name + " died"));
     }
 
     /// <summary>KEY[+KEY...] [frames], click NAME, set NAME VALUE, or wait SECONDS.</summary>
@@ -129,6 +138,9 @@ public class Host
             line += " room=" + game.currentRoom.name;
         if (game && game.inGame && game.player)
             line += " player=" + game.player.transform.position + " hp=" + game.player.health + "/" + game.player.maxHealth;
+        int bullets = UnityEngine.Object.FindObjectsOfType<Bullet>().Length, blasts = UnityEngine.Object.FindObjectsOfType<Explosion>().Length;
+        if (bullets + blasts > 0)
+            line += " bullets=" + bullets + " explosions=" + blasts;
         var music = (AudioSource)Runtime.Get(AudioManager.Instance, "musicSource");
         if (music.isPlaying)
             line += " music=\"" + music.clip.name + "\"";

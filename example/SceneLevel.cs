@@ -13,18 +13,40 @@ public static partial class Scene
     {
         rooms.Clear();
         tracked.Clear();
+        Physics2D.IgnoreLayerCollision(EnemyLayer, PickupLayer);
+        Physics2D.IgnoreLayerCollision(CrateLayer, PickupLayer);
+        Physics2D.IgnoreLayerCollision(PlatformLayer, PickupLayer);
         BuildPlayer();
 
         Room hall = NewRoom("Hall", 0, MusicStyle.Castle);
         Room cellar = NewRoom("Cellar", 1, MusicStyle.Dungeon);
         Room garden = NewRoom("Garden", 2, MusicStyle.Wilderness);
 
-        NewDoor(hall, "DoorToCellar", 13, cellar, 0, true);
-        NewDoor(cellar, "DoorToHall", -13.5f, hall, 1, true);
-        NewDoor(cellar, "DoorToGarden", 13, garden, 0, false);
-        NewDoor(garden, "DoorToCellar", -13.5f, cellar, 1, true);
         NewCheckpoint(hall, -8);
-        NewCheckpoint(cellar, 0);
+        NewPowerUp<GunPowerUp>(hall, "Gun", -4, 1, "gun message", KeyType.Shoot);
+        NewDialog(hall, "Stone", 0, 11, "stone message", true);
+        NewPowerUp<HealthPowerUp>(hall, "Heart", 4, 7, "health message");
+        NewDoor(hall, "DoorToCellar", 13, cellar, 0, true);
+
+        NewDoor(cellar, "DoorToHall", -13.5f, hall, 1, true);
+        NewPowerUp<DoubleJumpPowerUp>(cellar, "Wings", -8, 5, "double jump message", KeyType.Jump);
+        NewPowerUp<BulletPowerUp>(cellar, "Powder", -4, 2, "bullet message");
+        NewPowerUp<PowerGlovePowerUp>(cellar, "Glove", 0, 8, "glove message");
+        NewCrate(cellar, 3);
+        NewHazard<Hazard>(cellar, "Spikes", 8);
+        NewDoor(cellar, "DoorToGarden", 12, garden, 0, false);
+
+        NewDoor(garden, "DoorToCellar", -13.5f, cellar, 1, true);
+        NewPowerUp<Debuff>(garden, "Curse", -14, 10, "debuff message");
+        NewPowerUp<SprintPowerUp>(garden, "Boots", -8, 9, "sprint message", KeyType.Sprint);
+        NewPlatform(garden, -6, 2, -2);
+        NewPowerUp<BulletSpeedPowerUp>(garden, "Fuse", 0, 3, "bullet speed message");
+        NewPowerUp<WeaponRangePowerUp>(garden, "Scope", 3, 4, "range message");
+        NewPowerUp<WallJumpPowerUp>(garden, "Claws", 6, 6, "wall jump message");
+        NewHazard<Water>(garden, "Pond", 9);
+        NewDialog(garden, "OldStone", 12, 12, "Old runes: <sprite={0}> leaps, <sprite={1}> opens the way.", false, KeyType.Jump, KeyType.Action);
+        NewCheckpoint(garden, -11);
+        NewParallax(hall);
     }
 
     #region Player
@@ -158,5 +180,91 @@ public static partial class Scene
         return checkpoint;
     }
 
+    #endregion
+}
+
+public static partial class Scene
+{
+    #region Level objects
+    /// <summary>An entity whose pivot is at its feet: a box collider over it, a kinematic body for trigger contacts, and its checks.</summary>
+    private static void Body(Entity entity, float halfWidth, float height)
+    {
+        Add<BoxCollider2D>(entity.gameObject, ("size", new Vector2(halfWidth * 2, height)), ("offset", new Vector2(0, height / 2)));
+        Add<Rigidbody2D>(entity.gameObject).bodyType = RigidbodyType2D.Kinematic;
+        Checks(entity, halfWidth, height);
+    }
+
+    private static GameObject Trigger(Transform parent, string name, float x, float y, float w, float h, int layer)
+    {
+        var go = Obj(name, parent, x, y);
+        go.layer = layer;
+        Add<BoxCollider2D>(go, ("size", new Vector2(w, h)), ("isTrigger", true));
+        return go;
+    }
+
+    private static T NewPowerUp<T>(Room room, string name, float x, int id, string message, params KeyType[] keys) where T : PowerUp
+    {
+        var go = Trigger(room.powerUpsParent.transform, name, x, 0.5f, 0.8f, 0.8f, PickupLayer);
+        Add<SpriteRenderer>(go).sprite = Art(name);
+        var sound = Add<AudioSource>(Obj("Sound", go.transform));
+        var powerUp = Add<T>(go, ("id", id), ("pickupMessage", message), ("keys", keys), ("source", sound), ("pickupSound", Clip("Pickup", 0.5f)));
+        tracked.Add(go);
+        return powerUp;
+    }
+
+    private static Dialog NewDialog(Room room, string name, float x, int id, string message, bool translated, params KeyType[] keys)
+    {
+        var go = Trigger(room.dialogParent.transform, name, x, 0.5f, 0.8f, 1, PickupLayer);
+        Add<SpriteRenderer>(go);
+        var dialog = Add<Dialog>(go, ("id", id), ("message", message), ("useTranslation", translated), ("keys", keys),
+            ("pickupSound", Clip("Whisper", 0.5f)), ("dialogImage", Art(name)));
+        tracked.Add(go);
+        return dialog;
+    }
+
+    private static Crate NewCrate(Room room, float x)
+    {
+        var go = Obj("Crate", room.entitiesParent.transform, x, 0);
+        go.layer = CrateLayer;
+        Add<SpriteRenderer>(go);
+        Sounds(Add<AnimationController>(go));
+        var crate = Add<Crate>(go, ("speed", 0.1f), ("gravity", -1f), ("terminalVelocity", 0.4f), ("canPush", false), ("health", 1),
+            ("dieSource", Add<AudioSource>(Obj("DieSound", go.transform))), ("dragSound", Clip("Drag", 0.3f)),
+            ("breakSound", Clip("Break", 0.5f)), ("hitTheGroundSound", Clip("Thud", 0.2f)),
+            ("fallMask", (LayerMask)groundMask), ("forwardMask", (LayerMask)(1 << GroundLayer)), ("upMask", (LayerMask)groundMask));
+        Body(crate, 0.5f, 1);
+        return crate;
+    }
+
+    private static T NewHazard<T>(Room room, string name, float x) where T : Hazard
+    {
+        var go = Trigger(room.staticObjectsParent.transform, name, x, 0.25f, 1.5f, 0.5f, 0);
+        if (typeof(T) == typeof(Water))
+            return Add<T>(go, ("waterSplash", Clip("Splash", 0.5f)));
+        return Add<T>(go);
+    }
+
+    /// <summary>A platform going back and forth between two waypoints at height y.</summary>
+    private static Platform NewPlatform(Room room, float from, float y, float to)
+    {
+        var waypoints = new List<Waypoint>();
+        foreach (float x in new[] { from, to })
+            waypoints.Add(Add<Waypoint>(Trigger(room.staticObjectsParent.transform, "Waypoint", x, y, 0.2f, 0.2f, WaypointLayer), ("waitTime", 1f)));
+        var go = Obj("Platform", room.entitiesParent.transform, from + 1, y);
+        go.layer = PlatformLayer;
+        Add<SpriteRenderer>(go);
+        var platform = Add<Platform>(go, ("useGravity", false), ("speed", 0.04f), ("_waypoints", waypoints), ("canPush", false));
+        Add<BoxCollider2D>(go, ("size", new Vector2(2, 0.4f)), ("offset", new Vector2(0, -0.2f)));
+        Add<Rigidbody2D>(go).bodyType = RigidbodyType2D.Kinematic;
+        return platform;
+    }
+
+    private static void NewParallax(Room room)
+    {
+        var go = Obj("Background", Camera.main.transform, 0, 0);
+        var shader = new Shader { name = "Sprites/Default" };
+        Add<MeshRenderer>(go).sharedMaterial = new Material(shader) { name = "Sky" };
+        Add<Parallax>(go, ("scrollSpeed", 0.01f), ("offsetTransform", room.transform), ("parallaxTexture", new Texture2D(64, 64) { name = "Sky" }));
+    }
     #endregion
 }

@@ -152,6 +152,12 @@ public class MenuTests
         Assert.True(On<Scrollbar>("Scrollbar").value < 1);
         host.Do("click Back");
         Assert.Equal(Panel.Pause, UIManager.currentPanel);
+
+        for (int id = 2; id <= 12; id++)
+            GameManager.Instance.entryUnlocked.Invoke(id);
+        host.Do("wait 0.02");
+        Steamworks.SteamUserStats.GetAchievement("JournalComplete", out bool scholar);
+        Assert.True(scholar);
     }
 
     [Fact]
