@@ -37,14 +37,14 @@ public static partial class Scene
         NewDoor(cellar, "DoorToGarden", 12, garden, 0, false);
 
         NewDoor(garden, "DoorToCellar", -13.5f, cellar, 1, true);
-        NewPowerUp<Debuff>(garden, "Curse", -14, 10, "debuff message");
+        NewPowerUp<Debuff>(garden, "Curse", 13.5f, 10, "debuff message");
         NewPowerUp<SprintPowerUp>(garden, "Boots", -8, 9, "sprint message", KeyType.Sprint);
         NewPlatform(garden, -6, 2, -2);
         NewPowerUp<BulletSpeedPowerUp>(garden, "Fuse", 0, 3, "bullet speed message");
         NewPowerUp<WeaponRangePowerUp>(garden, "Scope", 3, 4, "range message");
         NewPowerUp<WallJumpPowerUp>(garden, "Claws", 6, 6, "wall jump message");
-        NewHazard<Water>(garden, "Pond", 9);
-        NewDialog(garden, "OldStone", 12, 12, "Old runes: <sprite={0}> leaps, <sprite={1}> opens the way.", false, KeyType.Jump, KeyType.Action);
+        NewHazard<Water>(garden, "Pond", 8);
+        NewDialog(garden, "OldStone", 10.5f, 12, "Old runes: <sprite={0}> leaps, <sprite={1}> opens the way.", false, KeyType.Jump, KeyType.Action);
         NewCheckpoint(garden, -11);
         NewParallax(hall);
     }
@@ -250,7 +250,7 @@ public static partial class Scene
         var waypoints = new List<Waypoint>();
         foreach (float x in new[] { from, to })
             waypoints.Add(Add<Waypoint>(Trigger(room.staticObjectsParent.transform, "Waypoint", x, y, 0.2f, 0.2f, WaypointLayer), ("waitTime", 1f)));
-        var go = Obj("Platform", room.entitiesParent.transform, from + 1, y);
+        var go = Obj("Platform", room.entitiesParent.transform, (from + to) / 2, y);
         go.layer = PlatformLayer;
         Add<SpriteRenderer>(go);
         var platform = Add<Platform>(go, ("useGravity", false), ("speed", 0.04f), ("_waypoints", waypoints), ("canPush", false));

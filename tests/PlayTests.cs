@@ -99,4 +99,129 @@ public class PlayTests
         host.Do("D+LeftShift 10");
         Assert.InRange(X, -10 + 9 * 0.15f - 0.01f, -10 + 10 * 0.15f);
     }
+
+    [Fact]
+    public void GlovePushesTheCrateAndThePlatformCarriesThePlayer()
+    {
+        Host host = NewGame();
+        GameManager.Instance.GoToRoom(GameManager.Instance.rooms[1]);
+        var crate = Named<Crate>("Crate");
+        At(1.5f);
+        host.Do("D 20");
+        Assert.Equal(103, crate.transform.position.x, 2);
+        Assert.InRange(X, 2.1f, 2.5f);
+
+        Pick(host, 0);
+        Assert.True(player.canPush);
+        At(1.9f);
+        host.Do("wait 1");
+        host.Do("D 20");
+        Assert.True(crate.transform.position.x > 104);
+
+        GameManager.Instance.GoToRoom(GameManager.Instance.rooms[2]);
+        var platform = Named<Platform>("Platform");
+        At(-4, 2.5f);
+        host.Do("wait 0.1");
+        float start = X, platformStart = platform.transform.position.x;
+        host.Do("wait 0.2");
+        Assert.True(X < start - 0.3f);
+        Assert.InRange(start - X, 0.3f, platformStart - platform.transform.position.x);
+    }
+
+    [Fact]
+    public void GunShootsAlongTheFacingAndItsBulletHitsAndExplodes()
+    {
+        Host host = NewGame();
+        host.Do("LeftControl");
+        Assert.Empty(Object.FindObjectsOfType<Bullet>());
+        Pick(host, -4);
+        host.Do("wait 1");
+        host.Do("LeftControl");
+        host.Do("wait 0.1");
+        Bullet bullet = Object.FindObjectsOfType<Bullet>().Single();
+        Assert.True(bullet.transform.position.x > player.transform.position.x);
+        host.Do("wait 2");
+        Assert.Empty(Object.FindObjectsOfType<Bullet>());
+
+        At(-13.6f);
+        host.Do("A");
+        host.Do("LeftControl");
+        host.Do("wait 0.3");
+        Assert.Contains("Player is hit, health 2", Play.log);
+    }
+
+    [Fact]
+    public void HazardsHurtWithACooldownHeartsFollowAndDeathOffersRestart()
+    {
+        Host host = NewGame();
+        GameManager.Instance.GoToRoom(GameManager.Instance.rooms[1]);
+        var hearts = Object.FindObjectsOfType<InGamePanel>().Single().GetComponentsInChildren<Image>(true).Where(i => i.name.StartsWith("Heart")).ToArray();
+        At(7);
+        host.Do("wait 1");
+        Assert.Equal(2, player.health);
+        Assert.Equal("Empty heart", hearts[2].sprite.name);
+        Assert.False(hearts[3].gameObject.activeSelf);
+        host.Do("wait 1");
+        Assert.Equal(1, player.health);
+        host.Do("wait 1.5");
+
+        Assert.Equal(Panel.Dead, UIManager.currentPanel);
+        Assert.True(player.lockMove);
+        host.Do("click Restart");
+        host.Do("wait 3");
+        Assert.Equal(Panel.InGame, UIManager.currentPanel);
+        Assert.Equal("Hall", GameManager.Instance.currentRoom.name);
+        Assert.Equal(3, player.health);
+        Assert.False(player.lockMove);
+
+        player.Hit(Vector3.zero, 3);
+        host.Do("wait 0.1");
+        host.Do("click MainMenu");
+        host.Do("wait 2");
+        Assert.Equal(Panel.MainMenu, UIManager.currentPanel);
+    }
+
+    [Fact]
+    public void PowerUpPosesShowsItsMessageUnlocksItsPageAndCountsOnce()
+    {
+        Host host = NewGame();
+        At(-5);
+        host.Do("D 8");
+        Assert.True(player.lockMove);
+        Assert.Equal(Panel.Dialog, UIManager.currentPanel);
+        host.Do("wait 0.1");
+        Assert.Equal("You found a gun! Press <sprite=5> to shoot. ", Scene.dialogText.text);
+        Assert.False(player.enabled);
+        host.Do("wait 1.2");
+        Assert.False(player.lockMove);
+        host.Do("Return");
+        Assert.True(player.enabled);
+        Assert.True(player.canShoot);
+        Assert.False(GameManager.Instance.rooms[0].powerUps[0].gameObject.activeSelf);
+        host.Do("Escape");
+        host.Do("click Journal");
+        Assert.StartsWith(" An old alchemist's gun", Named<TMPro.TextMeshProUGUI>("Entry").text);
+        host.Do("click Back");
+        host.Do("click Resume");
+
+        var effects = new (int room, float x, System.Func<bool> done)[]
+        {
+            (0, 4, () => player.maxHealth == 4 && player.health == 4),
+            (1, -4, () => player.gun.hitPoint == 2),
+            (2, 0, () => player.gun.bulletSpeed == 20),
+            (2, 3, () => player.gun.bulletLifetime == 4),
+            (2, 6, () => player.defaultWallJumpCount == 1),
+        };
+        foreach (var effect in effects)
+        {
+            if (GameManager.Instance.currentRoom != GameManager.Instance.rooms[effect.room])
+                GameManager.Instance.GoToRoom(GameManager.Instance.rooms[effect.room]);
+            Pick(host, effect.x);
+            Assert.True(effect.done());
+        }
+        Pick(host, 13.5f);
+        Assert.Equal(0, player.defaultJumpCount);
+        Tracker.Instance.CalculateProgress();
+        Assert.Equal(10f / 15, Tracker.Instance.progress, 3);
+    }
 }
