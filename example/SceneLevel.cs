@@ -29,6 +29,7 @@ public static partial class Scene
         NewDoor(hall, "DoorToCellar", 13, cellar, 0, true);
 
         NewDoor(cellar, "DoorToHall", -13.5f, hall, 1, true);
+        NewCheckpoint(cellar, -10.5f);
         NewPowerUp<DoubleJumpPowerUp>(cellar, "Wings", -8, 5, "double jump message", KeyType.Jump);
         NewPowerUp<BulletPowerUp>(cellar, "Powder", -4, 2, "bullet message");
         NewPowerUp<PowerGlovePowerUp>(cellar, "Glove", 0, 8, "glove message");

@@ -174,7 +174,7 @@ public class PlayTests
         Assert.Equal(3, player.health);
         Assert.False(player.lockMove);
 
-        player.Hit(Vector3.zero, 3);
+        player.Hit(Vector3.zero, 3, null, true);
         host.Do("wait 0.1");
         host.Do("click MainMenu");
         host.Do("wait 2");
@@ -223,5 +223,184 @@ public class PlayTests
         Assert.Equal(0, player.defaultJumpCount);
         Tracker.Instance.CalculateProgress();
         Assert.Equal(10f / 15, Tracker.Instance.progress, 3);
+    }
+
+    [Fact]
+    public void DialogShowsTranslatedPagesFreezesPlayAndReadsOnce()
+    {
+        Host host = NewGame();
+        Localizer.Instance.ChangeLanguage("Ru");
+        At(-1.5f);
+        host.Do("D 10");
+        host.Do("wait 0.1");
+        string first = Scene.dialogText.text;
+        Assert.Equal(Localizer.Instance.Get("stone message", "Ru").Substring(0, 20), first.Substring(0, 20));
+        Assert.False(player.enabled);
+        host.Do("Return");
+        Assert.NotEqual(first, Scene.dialogText.text);
+        host.Do("Return");
+        Assert.Equal(Panel.InGame, UIManager.currentPanel);
+        Assert.True(player.enabled);
+
+        At(-1.5f);
+        host.Do("D 10");
+        Assert.Equal(Panel.InGame, UIManager.currentPanel);
+        Assert.Contains(GameManager.Instance.rooms[0].dialogs[0].gameObject, Tracker.Instance.trackedObjects);
+        Tracker.Instance.CalculateProgress();
+        Assert.Equal(2f / 15, Tracker.Instance.progress, 3);
+
+        GameManager.Instance.GoToRoom(GameManager.Instance.rooms[2]);
+        At(9.5f);
+        host.Do("D 8");
+        host.Do("wait 0.1");
+        Assert.Equal("Old runes: <sprite=4> leaps, <sprite=8> opens the way. ", Scene.dialogText.text);
+    }
+
+    [Fact]
+    public void DoorsFadeToTheNextRoomWithItsCameraLimitsMusicAndMap()
+    {
+        Host host = NewGame("Hardcore");
+        At(11);
+        host.Do("D 20");
+        host.Do("wait 2");
+        Assert.Equal("Cellar", GameManager.Instance.currentRoom.name);
+        Assert.Equal(-12, X, 1);
+        Assert.Equal(100 - 6.11f, Cam.minLeft, 1);
+        Assert.Equal("Dungeon theme", ((AudioSource)Runtime.Get(AudioManager.Instance, "musicSource")).clip.name);
+        var map = (Image[])Runtime.Get(Map.Instance, "mapRooms");
+        Assert.Equal(Color.red, map[1].color);
+        Assert.Equal(Color.white, map[0].color);
+        Assert.Equal(Color.clear, map[2].color);
+
+        At(11.5f);
+        host.Do("wait 0.5");
+        Assert.True(Named<TMPro.TextMeshPro>("Tip").gameObject.activeSelf);
+        Assert.Equal("Cellar", GameManager.Instance.currentRoom.name);
+        host.Do("Return");
+        host.Do("wait 2");
+        Assert.Equal("Garden", GameManager.Instance.currentRoom.name);
+        Steamworks.SteamUserStats.GetAchievement("MapComplete", out bool explorer);
+        Assert.True(explorer);
+    }
+
+    [Fact]
+    public void CheckpointSavesItsRoomAndHeals()
+    {
+        Host host = NewGame();
+        GameManager.Instance.GoToRoom(GameManager.Instance.rooms[1]);
+        player.SetHealth(1);
+        At(-12);
+        host.Do("D 10");
+
+        Assert.Equal(3, player.health);
+        Assert.Equal(1, PlayerPrefs.GetInt("Checkpoint"));
+        Assert.Contains("Saved in Cellar", Play.log);
+    }
+
+    [Fact]
+    public void MapOnCasualShowsVisitedRoomsAndHighlightsTheCurrentOne()
+    {
+        Host host = NewGame();
+        var map = (Image[])Runtime.Get(Map.Instance, "mapRooms");
+        Assert.Equal(Color.red, map[0].color);
+        GameManager.Instance.GoToRoom(GameManager.Instance.rooms[1]);
+        host.Do("wait 0.2");
+
+        Assert.Equal(Color.white, map[0].color);
+        Assert.Equal(Color.red, map[1].color);
+        Assert.Equal(Color.clear, map[2].color);
+    }
+
+    [Fact]
+    public void PickupsCountTowardAchievementsAndProgressThatTheSaveKeeps()
+    {
+        Host host = NewGame();
+        Pick(host, -4);
+        At(-9);
+        host.Do("D 5");
+        Steamworks.SteamUserStats.GetAchievement("BombPowerUp", out bool bang);
+        Assert.True(bang);
+        Assert.Equal(1, PlayerPrefs.GetInt("BombPowerUp"));
+
+        host = Play.Start(keepSave: true);
+        host.Do("click Continue");
+        host.Do("wait 2");
+        Assert.Equal(2f / 15, Tracker.Instance.progress, 3);
+        Assert.False(GameManager.Instance.rooms[0].powerUps[0].gameObject.activeSelf);
+        Assert.True(player.canShoot);
+        host.Do("wait 0.1");
+        Assert.DoesNotContain("Unlocking BombPowerUp", Play.log);
+        EventTracker.achievementProgress.Invoke(AchievementType.BombPowerUp);
+        Assert.DoesNotContain("Unlocking BombPowerUp", Play.log);
+    }
+
+    [Fact]
+    public void MusicFollowsTheRoomAndGoesBackToTheMenuAfterDeath()
+    {
+        Host host = NewGame();
+        string Music() => ((AudioSource)Runtime.Get(AudioManager.Instance, "musicSource")).clip.name;
+        Assert.Equal("Castle theme", Music());
+        At(12);
+        host.Do("D 10");
+        host.Do("wait 2");
+        Assert.Equal("Dungeon theme", Music());
+
+        player.Hit(Vector3.zero, 3, null, true);
+        host.Do("wait 0.1");
+        Assert.Equal(Panel.Dead, UIManager.currentPanel);
+        host.Do("click MainMenu");
+        host.Do("wait 2");
+        Assert.Equal("Menu theme", Music());
+    }
+
+    [Fact]
+    public void CratesBreakOnlyFromStrongHitsAndTheCameraFollowsAndShakes()
+    {
+        Host host = NewGame();
+        GameManager.Instance.GoToRoom(GameManager.Instance.rooms[1]);
+        var crate = Named<Crate>("Crate");
+        host.Do("wait 1");
+        crate.Hit(Vector3.zero, 1);
+        crate.Hit(Vector3.zero, 5, Named<Hazard>("Spikes"));
+        host.Do("wait 0.1");
+        Assert.Equal(1, crate.health);
+        crate.Hit(Vector3.zero, 2);
+        host.Do("wait 1.1");
+        Assert.False(crate.gameObject.activeSelf);
+
+        Transform cam = Camera.main.transform;
+        var background = Named<MeshRenderer>("Background").sharedMaterial;
+        host.Do("wait 2");
+        Assert.InRange(cam.position.x, Cam.minLeft - 0.01f, Cam.minLeft + 0.01f);
+        At(6);
+        host.Do("wait 3");
+        Assert.InRange(cam.position.x, 104.9f, 105.1f);
+        Assert.NotEqual(Vector2.zero, background.GetTextureOffset("_MainTex"));
+
+        Vector3 before = cam.position;
+        Object.Instantiate(Runtime.Prefab("Blast"), Vector3.zero, Quaternion.identity).AddComponent<Explosion>().shakeTime = 0.1f;
+        host.Do("wait 0.02");
+        Assert.NotEqual(before, cam.position);
+        host.Do("wait 0.2");
+        Assert.Equal(before.y, cam.position.y, 3);
+    }
+
+    [Fact]
+    public void DustDisappearsAndThePickupSoundComesBackToItsPickup()
+    {
+        Host host = NewGame();
+        host.Do("D 20");
+        GameObject dust = Object.FindObjectsOfType<DisableObject>()[0].gameObject;
+        host.Do("wait 0.4");
+        Assert.False(dust.activeSelf);
+
+        PowerUp gun = GameManager.Instance.rooms[0].powerUps[0];
+        var sound = (AudioSource)Runtime.Get(gun, "source");
+        At(-5);
+        host.Do("D 8");
+        Assert.Null(sound.transform.parent);
+        Assert.True(sound.isPlaying);
+        host.Do("wait 0.5");
+        Assert.Equal(gun.transform, sound.transform.parent);
     }
 }
