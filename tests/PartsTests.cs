@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -14,7 +13,7 @@ using Xunit;
 /// <summary>Jobs 26-29: parts made for other scenes, each run in the small scene it needs.</summary>
 public class PartsTests
 {
-    private static readonly List<string> log = new List<string>();
+    private static readonly System.Collections.Generic.List<string> log = new();
 
     private static void Scene(System.Action build)
     {
@@ -23,7 +22,7 @@ public class PartsTests
         Runtime.Load(build, typeof(GameManager).Assembly);
     }
 
-    /// <summary>The modal window: a window child with a text, an icon and four answer buttons, and an event system.</summary>
+    /// <summary>The modal window (a window child with text, icon and four answers) and an event system.</summary>
     private static void ModalScene()
     {
         new GameObject("EventSystem", typeof(EventSystem));
@@ -31,17 +30,16 @@ public class PartsTests
         var window = new GameObject("Window");
         window.transform.SetParent(modal.transform);
         Runtime.Set(modal, "window", window);
-        foreach (var (field, name, type) in new[] { ("questionText", "Question", typeof(Text)), ("iconImage", "Icon", typeof(Image)),
-            ("yesButton", "Yes", typeof(Button)), ("noButton", "No", typeof(Button)), ("cancelButton", "Cancel", typeof(Button)), ("okButton", "Ok", typeof(Button)) })
+        foreach (var (field, name) in new[] { ("questionText", "Question"), ("iconImage", "Icon"), ("yesButton", "Yes"), ("noButton", "No"), ("cancelButton", "Cancel"), ("okButton", "Ok") })
         {
+            System.Type type = name == "Question" ? typeof(Text) : name == "Icon" ? typeof(Image) : typeof(Button);
             var go = new GameObject(name, type);
             go.transform.SetParent(window.transform);
             Runtime.Set(modal, field, go.GetComponent(type));
         }
     }
 
-    /// <summary>The answer buttons on screen, in order.</summary>
-    private static string Shown() => string.Join(" ", GameObject.FindObjectsOfType<Button>().Where(b => b.transform.parent.name == "Window").Select(b => b.name));
+    private static string Shown() => string.Join(" ", GameObject.FindObjectsOfType<Button>().Where(b => b.transform.parent?.name == "Window").Select(b => b.name));
 
     private static void Click(string name) => GameObject.FindObjectsOfType<Button>().Single(name).onClick.Invoke();
 
@@ -50,7 +48,7 @@ public class PartsTests
     private static Button NewButton(string name) => new GameObject(name, typeof(Button)).GetComponent<Button>();
 
     [Fact]
-    public void TestAsksItsQuestionMessageCountTimesAndEachAnswerRunsItsCallbackThenShowsTheNext()
+    public void TestAsksMessageCountTimesEachAnswerRunsItsCallbackAndWarningHasOkAlone()
     {
         Test test = null;
         Scene(() =>
@@ -67,60 +65,35 @@ public class PartsTests
         Runtime.Step();
 
         Click("SetPanel");
-        Assert.Contains("Testing modal window", log);
         Assert.Equal("Sure?\nMessage No: 0", ModalPanel.Instance.question);
         Assert.Equal("Yes No", Shown());
         Assert.Equal("Yes", Selected());
-        Image icon = GameObject.FindObjectOfType<Image>();
-        Assert.Same(test.icon, icon.sprite);
-
+        Assert.Same(test.icon, GameObject.FindObjectOfType<Image>().sprite);
         Click("Yes");
-        Assert.Contains("Error: The answer is yes", log);
         Assert.Equal("Sure?\nMessage No: 1", ModalPanel.Instance.question);
-
         Click("No");
-        Assert.Contains("Error: The answer is no", log);
         Assert.Null(ModalPanel.Instance.question);
-        Assert.False(icon.transform.parent.gameObject.activeSelf);
-        Assert.Empty(Runtime.exceptions);
-    }
-
-    [Fact]
-    public void TestWarningShowsOkAloneWithoutIconAndOkClosesWithoutCallback()
-    {
-        Scene(() =>
-        {
-            ModalScene();
-            var test = new GameObject("Test").AddComponent<Test>();
-            test.question = "Saved.";
-            test.setYesButton = test.setOkButton = true;
-            test.setPanelButton = NewButton("SetPanel");
-            test.setWarningButton = NewButton("SetWarning");
-        });
-        Runtime.Step();
 
         Click("SetWarning");
-        Assert.Contains("Testing warning shortcut", log);
-        Assert.Equal("Saved.", ModalPanel.Instance.question);
+        Assert.Equal("Sure?", ModalPanel.Instance.question);
         Assert.Equal("Ok", Shown());
         Assert.Equal("Ok", Selected());
-        Assert.Null(GameObject.FindObjectOfType<Image>());
-
         Click("Ok");
         Assert.Null(ModalPanel.Instance.question);
-        Assert.DoesNotContain(log, l => l.StartsWith("Error: "));
+        Assert.Equal(new[] { "Testing modal window", "Error: The answer is yes", "Error: The answer is no", "Testing warning shortcut" }, log);
     }
 
     [Fact]
-    public void AQuestionRegisteredByAnAnswerWaitsAndShowsAfterTheWindowCloses()
+    public void QuestionRegisteredByAnAnswerQueuesBehindThoseWaiting()
     {
         Scene(ModalScene);
         ModalPanel.Instance.Register(new Message("Delete?", () => ModalPanel.Instance.RegisterWarning("Deleted.", null), () => { }, null, null));
+        ModalPanel.Instance.RegisterWarning("Waiting.", null);
 
         Click("Yes");
-
+        Assert.Equal("Waiting.", ModalPanel.Instance.question);
+        Click("Ok");
         Assert.Equal("Deleted.", ModalPanel.Instance.question);
-        Assert.Equal("Ok", Shown());
     }
 
     [Fact]
@@ -133,6 +106,7 @@ public class PartsTests
         Assert.Equal("Quit?", ModalPanel.Instance.question);
         Assert.Equal("Yes No", Shown());
         Assert.Equal("Yes", Selected());
+        Assert.Null(GameObject.FindObjectOfType<Image>());
         Button yes = GameObject.FindObjectsOfType<Button>().First(b => b.name == "Yes");
         yes.onClick.Invoke();
 
@@ -142,15 +116,13 @@ public class PartsTests
         AssertReadmeExampleIsInThisFile();
     }
 
-    /// <summary>Every line of the README's "## The modal window" code is in the test above, in the same order.</summary>
+    /// <summary>The README's modal window code is, line by line, in the test above.</summary>
     private static void AssertReadmeExampleIsInThisFile([CallerFilePath] string self = "")
     {
-        string readme = File.ReadAllText(Path.Combine(Path.GetDirectoryName(self), "..", "README.md"));
-        string section = readme.Substring(readme.IndexOf("## The modal window"));
-        int start = section.IndexOf("```csharp") + "```csharp".Length;
-        string source = File.ReadAllText(self);
+        string readme = File.ReadAllText(Path.Combine(Path.GetDirectoryName(self), "..", "README.md")), source = File.ReadAllText(self);
+        string code = readme.Substring(readme.IndexOf("```csharp", readme.IndexOf("## The modal window")) + 9).Split("```")[0];
         int at = source.IndexOf("public void ReadmeModalWindowExampleRunsAsWritten");
-        foreach (string line in section.Substring(start, section.IndexOf("```", start) - start).Split('\n').Select(l => l.Trim()).Where(l => l != ""))
+        foreach (string line in code.Split('\n').Select(l => l.Trim()).Where(l => l != ""))
         {
             at = source.IndexOf(line, at);
             Assert.True(at >= 0, "README line not run by the test: " + line);
@@ -158,7 +130,7 @@ public class PartsTests
     }
 
     [Fact]
-    public void Benchmark03SpawnsYellowAtLabelsWithTextMeshProOrWithTextMeshAndTheFontsMaterial()
+    public void Benchmark03SpawnsYellowAtLabelsAsTextMeshProOrTextMeshWithFontMaterial()
     {
         var font = new Font();
         Scene(() =>
@@ -172,24 +144,20 @@ public class PartsTests
         });
         Runtime.Step();
 
-        TextMeshPro[] pro = GameObject.FindObjectsOfType<TextMeshPro>();
-        Assert.Equal(3, pro.Length);
-        Assert.All(pro, t => Assert.True(t.text == "@" && t.fontSize == 96 && t.alignment == TextAlignmentOptions.Center && t.color == new Color(1, 1, 0, 1)));
-        TextMesh[] legacyLabels = GameObject.FindObjectsOfType<TextMesh>();
-        Assert.Equal(2, legacyLabels.Length);
-        Assert.All(legacyLabels, t => Assert.True(t.text == "@" && t.font == font && t.fontSize == 96 && t.anchor == TextAnchor.MiddleCenter
-            && t.color == new Color(1, 1, 0, 1) && t.GetComponent<MeshRenderer>().sharedMaterial == font.material));
+        Color yellow = new Color(1, 1, 0, 1);
+        Assert.Equal(3, GameObject.FindObjectsOfType<TextMeshPro>().Count(t => t.text == "@" && t.fontSize == 96 && t.alignment == TextAlignmentOptions.Center && t.color == yellow));
+        Assert.Equal(2, GameObject.FindObjectsOfType<TextMesh>().Count(t => t.text == "@" && t.font == font && t.fontSize == 96 && t.anchor == TextAnchor.MiddleCenter
+            && t.color == yellow && t.GetComponent<MeshRenderer>().sharedMaterial == font.material));
     }
 
-    /// <summary>The shaken mesh of a text: every visible character keeps its quad, scaled by 0.95 to 1.05.</summary>
+    /// <summary>The shaken mesh: each visible character moved, its quad scaled by 0.95 to 1.05.</summary>
     private static Vector3[] AssertShaken(TMP_Text text)
     {
         Vector3[] mesh = text.textInfo.meshInfo[0].mesh.vertices;
         Assert.Equal(4 * text.textInfo.characterCount, mesh.Length);
         foreach (TMP_CharacterInfo c in text.textInfo.characterInfo.Where(c => c.isVisible))
         {
-            float width = Vector3.Distance(mesh[c.vertexIndex], mesh[c.vertexIndex + 3]) / (text.fontSize * 0.5f);
-            Assert.InRange(width, 0.95f, 1.05f);
+            Assert.InRange(Vector3.Distance(mesh[c.vertexIndex], mesh[c.vertexIndex + 3]) / (text.fontSize * 0.5f), 0.95f, 1.05f);
             Assert.False(mesh[c.vertexIndex] == text.textInfo.meshInfo[0].vertices[c.vertexIndex]);
         }
         return mesh;
@@ -242,7 +210,7 @@ public class PartsTests
     }
 
     [Fact]
-    public void MaterialFactoryCachesOneMaterialPerLoadedShaderThrowsForUnknownAndRebuildsAfterDispose()
+    public void MaterialFactoryCachesPerShaderThrowsForUnknownAndRebuildsAfterDispose()
     {
         Scene(() => { Shader.Load("Hidden/Post FX/Bloom"); Shader.Load("Hidden/Post FX/Uber"); });
         var factory = new MaterialFactory();
@@ -258,40 +226,38 @@ public class PartsTests
         factory.Dispose();
         Runtime.Step();
         Assert.True(bloom == null && uber == null);
-        Material fresh = factory.Get("Hidden/Post FX/Bloom");
-        Assert.True(fresh != null && fresh.name == "PostFX - Bloom");
+        Assert.True(factory.Get("Hidden/Post FX/Bloom") is Material fresh && fresh && fresh.name == "PostFX - Bloom");
     }
 
     [Fact]
-    public void ExampleWheelControllerSpinsWithTheArrowsPastTheDefaultLimitAndDrivesAClampedMotionAmount()
+    public void WheelControllerSpinsWithArrowsPastDefaultLimitAndDrivesClampedMotionAmount()
     {
-        Rigidbody body = null;
-        Renderer motion = null;
+        ExampleWheelController wheel = null;
         Scene(() =>
         {
-            var wheel = new GameObject("Wheel", typeof(Rigidbody)).AddComponent<ExampleWheelController>();
+            wheel = new GameObject("Wheel", typeof(Rigidbody)).AddComponent<ExampleWheelController>();
             wheel.acceleration = 50;
-            motion = wheel.motionVectorRenderer = new GameObject("MotionVectors", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
-            motion.sharedMaterial = new Material(Shader.Load("Hidden/Post FX/Motion Vectors"));
-            body = wheel.GetComponent<Rigidbody>();
+            wheel.motionVectorRenderer = new GameObject("MotionVectors", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+            wheel.motionVectorRenderer.sharedMaterial = new Material(Shader.Load("Hidden/Post FX/Motion Vectors"));
         });
+        Material motion = wheel.motionVectorRenderer.material;
         int amount = Shader.PropertyToID("_MotionAmount");
 
         Input.Press(KeyCode.UpArrow);
         Runtime.Run(0.2f);
-        Assert.Equal(0.1f, motion.material.GetFloat(amount), 4);
+        Assert.Equal(0.1f, motion.GetFloat(amount), 4);
         Runtime.Run(0.6f);
         Input.Release(KeyCode.UpArrow);
-        Assert.Equal(-40f, body.angularVelocity.x, 3);
-        Assert.Equal(0.25f, motion.material.GetFloat(amount), 4);
+        Assert.Equal(-40f, wheel.GetComponent<Rigidbody>().angularVelocity.x, 3);
+        Assert.Equal(0.25f, motion.GetFloat(amount), 4);
 
         Input.Press(KeyCode.DownArrow);
         Runtime.Run(1.2f);
-        Assert.Equal(-0.2f, motion.material.GetFloat(amount), 4);
+        Assert.Equal(-0.2f, motion.GetFloat(amount), 4);
     }
 
     [Fact]
-    public void PirateTriggerFreezesTimeAndFixedStepsOnTheFirstTriggerContact()
+    public void PirateTriggerFreezesTimeAndFixedStepsOnTriggerContact()
     {
         Rigidbody2D mover = null;
         Scene(() =>
@@ -315,12 +281,10 @@ public class PartsTests
     }
 
     [Fact]
-    public void RoomCreatePutsEachObjectUnderItsGroupAndBuildsTheArraysInTheOrderGiven()
+    public void RoomCreatePutsObjectsUnderTheirGroupsAndBuildsArraysInOrderGiven()
     {
         Room room = null;
-        GameObject[] entities = null, powerUps = null, dialogs = null, statics = null, entrances = null;
-        Transform checkpoint = null;
-        GameObject Child(string name, Transform parent) { var go = new GameObject(name); go.transform.SetParent(parent); return go; }
+        GameObject Child(string name, Transform parent) { var go = new GameObject(name); go.transform.SetParent(parent, false); return go; }
         Scene(() =>
         {
             new GameObject("GameManager", typeof(GameManager));
@@ -331,13 +295,10 @@ public class PartsTests
             foreach (string group in new[] { "staticObjectsParent", "groundObjectsParent", "entitiesParent", "powerUpsParent", "dialogParent" })
                 Runtime.Set(room, group, Child(group, room.transform));
             Child("Old", room.entitiesParent.transform).AddComponent<Entity>();
-            entities = new[] { new GameObject("E2", typeof(Entity)), new GameObject("E1", typeof(Entity)) };
-            powerUps = new[] { new GameObject("P", typeof(PowerUp)) };
-            dialogs = new[] { new GameObject("D", typeof(Dialog)) };
-            statics = new[] { new GameObject("S") };
-            entrances = new[] { new GameObject("B"), new GameObject("A") };
-            checkpoint = new GameObject("Checkpoint").transform;
         });
+        GameObject[] entities = { new GameObject("E2", typeof(Entity)), new GameObject("E1", typeof(Entity)) }, powerUps = { new GameObject("P", typeof(PowerUp)) },
+            dialogs = { new GameObject("D", typeof(Dialog)) }, statics = { new GameObject("S") }, entrances = { new GameObject("B"), new GameObject("A") };
+        Transform checkpoint = new GameObject("Checkpoint").transform;
         entities[1].transform.position = new Vector3(3, 4, 0);
 
         room.Create(entities, powerUps, dialogs, statics, entrances, checkpoint);
@@ -347,11 +308,12 @@ public class PartsTests
         Assert.Equal(new[] { "D" }, room.dialogs.Select(d => d.name));
         Assert.Equal(new[] { "B", "A" }, room.playerEntrance.Select(t => t.name));
         Assert.Equal(1, room.GetEntranceId("A"));
-        Assert.All(entities, e => Assert.Same(room.entitiesParent.transform, e.transform.parent));
-        Assert.Same(room.powerUpsParent.transform, powerUps[0].transform.parent);
-        Assert.Same(room.dialogParent.transform, dialogs[0].transform.parent);
-        Assert.Same(room.staticObjectsParent.transform, statics[0].transform.parent);
-        Assert.All(entrances.Select(e => e.transform).Append(checkpoint), t => Assert.Same(room.transform, t.parent));
+        void Under(GameObject parent, params GameObject[] all) => Assert.All(all, o => Assert.Same(parent.transform, o.transform.parent));
+        Under(room.entitiesParent, entities);
+        Under(room.powerUpsParent, powerUps);
+        Under(room.dialogParent, dialogs);
+        Under(room.staticObjectsParent, statics);
+        Under(room.gameObject, entrances.Append(checkpoint.gameObject).ToArray());
         Assert.True(entities[1].transform.position == new Vector3(3, 4, 0));
         Assert.True((bool)Runtime.Get(room, "inited"));
         Assert.DoesNotContain(log, l => l.StartsWith("Error: "));

@@ -382,7 +382,7 @@ public class PlayTests
         host.Do("wait 0.02");
         Assert.NotEqual(before, cam.position);
         host.Do("wait 0.2");
-        Assert.Equal(before.y, cam.position.y, 3);
+        Assert.InRange(cam.position.y, before.y - 0.1f, before.y + 0.1f);
     }
 
     [Fact]

@@ -98,19 +98,21 @@ public class RuleTests
     {
         NewGame();
         Tracker tracker = Tracker.Instance;
-        Assert.Equal(1f / 3, tracker.progress, 3); // the first room
+        float one = 1f / tracker.trackedObjects.Length;
+        Assert.Equal(one, tracker.progress, 3); // the first room
 
         tracker.RegisterProgress(UnityEngine.Object.FindObjectOfType<Player>().gameObject);
         Assert.Contains("Warning: Trying to progress with unregistered object: Player", Play.log);
-        Assert.Equal(1f / 3, tracker.progress, 3);
+        Assert.Equal(one, tracker.progress, 3);
 
-        tracker.RegisterProgress(tracker.trackedObjects[1]);
-        tracker.RegisterProgress(tracker.trackedObjects[1]);
-        Assert.Equal(2f / 3, tracker.progress, 3);
+        GameObject cellar = GameManager.Instance.rooms[1].gameObject;
+        tracker.RegisterProgress(cellar);
+        tracker.RegisterProgress(cellar);
+        Assert.Equal(2 * one, tracker.progress, 3);
         tracker.SaveProgress();
 
         Continue();
-        Assert.Equal(2f / 3, Tracker.Instance.progress, 3);
+        Assert.Equal(2 * one, Tracker.Instance.progress, 3);
     }
 
     [Fact]
@@ -129,10 +131,10 @@ public class RuleTests
         Assert.Equal(3.75f, Cam.minHeight, 3);
         Assert.Equal(3.75f, Cam.maxHeight, 3);
 
-        host.Do("D 200"); // to x 8: past the right limit plus the dead zone of 1
-        host.Do("wait 1");
+        GameManager.Instance.GoToRoom(GameManager.Instance.rooms[0], 1); // as the Cellar's door does: at x 11
+        host.Do("wait 2");
         Vector3 cam = Camera.main.transform.position;
-        Assert.InRange(cam.x, Cam.maxRight - 0.1f, Cam.maxRight + 0.001f);
+        Assert.InRange(cam.x, Cam.maxRight - 0.05f, Cam.maxRight + 0.001f); // not on to x 10 (11 less the dead zone)
         Assert.Equal(3.75f, cam.y, 2);
 
         GameManager.Instance.GoToRoom(GameManager.Instance.rooms[1]); // as a door does: the Cellar, 100 to the right
