@@ -48,6 +48,8 @@ public static partial class Scene
         NewDialog(garden, "OldStone", 10.5f, 12, "Old runes: <sprite={0}> leaps, <sprite={1}> opens the way.", false, KeyType.Jump, KeyType.Action);
         NewCheckpoint(garden, -11);
         NewParallax(hall);
+
+        BuildEnemyRooms(hall);
     }
 
     #region Player

@@ -111,7 +111,7 @@ public class MenuTests
 
         Assert.Equal(Panel.Pause, UIManager.currentPanel);
         Assert.False(GameManager.Instance.player.enabled);
-        Assert.Equal("6.7", On<Text>("Progress").text);
+        Assert.Equal((100f / Tracker.Instance.trackedObjects.Length).ToString(".0"), On<Text>("Progress").text);
         Assert.Equal("1", On<Text>("JumpProgress").text);
         host.Do("Escape");
         Assert.Equal(Panel.InGame, UIManager.currentPanel);

@@ -143,8 +143,8 @@ public class PlayTests
         host.Do("wait 2");
         Assert.Empty(Object.FindObjectsOfType<Bullet>());
 
-        At(-13.6f);
-        host.Do("A");
+        GameManager.Instance.GoToRoom(GameManager.Instance.rooms[1]);
+        At(2);
         host.Do("LeftControl");
         host.Do("wait 0.3");
         Assert.Contains("Player is hit, health 2", Play.log);
@@ -222,7 +222,7 @@ public class PlayTests
         Pick(host, 13.5f);
         Assert.Equal(0, player.defaultJumpCount);
         Tracker.Instance.CalculateProgress();
-        Assert.Equal(10f / 15, Tracker.Instance.progress, 3);
+        Assert.Equal(10f / Tracker.Instance.trackedObjects.Length, Tracker.Instance.progress, 3);
     }
 
     [Fact]
@@ -247,7 +247,7 @@ public class PlayTests
         Assert.Equal(Panel.InGame, UIManager.currentPanel);
         Assert.Contains(GameManager.Instance.rooms[0].dialogs[0].gameObject, Tracker.Instance.trackedObjects);
         Tracker.Instance.CalculateProgress();
-        Assert.Equal(2f / 15, Tracker.Instance.progress, 3);
+        Assert.Equal(2f / Tracker.Instance.trackedObjects.Length, Tracker.Instance.progress, 3);
 
         GameManager.Instance.GoToRoom(GameManager.Instance.rooms[2]);
         At(9.5f);
@@ -280,6 +280,11 @@ public class PlayTests
         host.Do("wait 2");
         Assert.Equal("Garden", GameManager.Instance.currentRoom.name);
         Steamworks.SteamUserStats.GetAchievement("MapComplete", out bool explorer);
+        Assert.False(explorer);
+        foreach (Room room in GameManager.Instance.rooms.Skip(3))
+            GameManager.Instance.GoToRoom(room);
+        host.Do("wait 0.02");
+        Steamworks.SteamUserStats.GetAchievement("MapComplete", out explorer);
         Assert.True(explorer);
     }
 
@@ -325,7 +330,7 @@ public class PlayTests
         host = Play.Start(keepSave: true);
         host.Do("click Continue");
         host.Do("wait 2");
-        Assert.Equal(2f / 15, Tracker.Instance.progress, 3);
+        Assert.Equal(2f / Tracker.Instance.trackedObjects.Length, Tracker.Instance.progress, 3);
         Assert.False(GameManager.Instance.rooms[0].powerUps[0].gameObject.activeSelf);
         Assert.True(player.canShoot);
         host.Do("wait 0.1");

@@ -86,8 +86,8 @@ public class RuleTests
 
         Continue();
         Assert.Contains("FinishTheGame: 1", Play.log);
-        foreach (GameObject room in Tracker.Instance.trackedObjects)
-            Tracker.Instance.RegisterProgress(room);
+        foreach (GameObject tracked in Tracker.Instance.trackedObjects)
+            Tracker.Instance.RegisterProgress(tracked);
         EventTracker.achievementProgress.Invoke(A.FinishTheGame);
         Assert.Equal(0, Unlocks(A.FinishTheGame));
         Assert.Equal(1, Unlocks(A.FullCompletion));
