@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using System.Globalization;
 using System.Linq;
 using Alchemy;
@@ -11,19 +13,35 @@ using UnityEngine.UI;
 /// </summary>
 public class Host
 {
-    public void Load()
+    private readonly HashSet<Entity> reported = new HashSet<Entity>();
+
+    /// <summary>Loads the scene; with debug set, every object that has a debug switch gets it on (its debug keys work).</summary>
+    public void Load(bool debug = false)
     {
         Runtime.Load(Scene.Build, typeof(GameManager).Assembly);
-        foreach (Entity entity in UnityEngine.Object.FindObjectsOfType<Entity>())
-            Report(entity);
+        reported.Clear();
+        Report(false);
+        if (debug)
+        {
+            foreach (Component c in UnityEngine.Object.FindObjectsOfType<Component>())
+                if (c.GetType().GetField("debug", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is FieldInfo f && f.FieldType == typeof(bool))
+                    f.SetValue(c, true);
+        }
         Runtime.Step();
     }
 
-    /// <summary>Prints the hits and deaths of an entity, as the screen would show them.</summary>
-    public static void Report(Entity entity)
+    /// <summary>Prints the hits and deaths of every entity, and the ones that appear, as the screen would show them.</summary>
+    private void Report(bool appearing)
     {
-        entity.gotHitEvent.AddListener(e => Debug.Log(e.name + " is hit, health " + e.health));
-        entity.diedEvent.AddListener(e => Debug.Log(e.name + " died"));
+        foreach (Entity entity in UnityEngine.Object.FindObjectsOfType<Entity>())
+        {
+            if (!reported.Add(entity))
+                continue;
+            if (appearing)
+                Debug.Log(entity.name + " appears");
+            entity.gotHitEvent.AddListener(e => Debug.Log(e.name + " is hit, health " + e.health));
+            entity.diedEvent.AddListener(e => Debug.Log(e.name + " died"));
+        }
     }
 
     /// <summary>KEY[+KEY...] [frames], click NAME, set NAME VALUE, or wait SECONDS.</summary>
@@ -45,6 +63,7 @@ public class Host
                 Hold(words[0], words.Length > 1 ? int.Parse(words[1]) : 1);
                 break;
         }
+        Report(true);
         return Status();
     }
 

@@ -9,14 +9,21 @@ public static class Program
     public static void Main(string[] args)
     {
         var host = new Host();
-        host.Load();
+        host.Load(Array.IndexOf(args, "--debug") >= 0);
         Console.WriteLine(host.Status());
         string line;
         while (!Runtime.quitRequested && (line = Console.ReadLine()) != null)
         {
             if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#"))
                 continue;
-            Console.WriteLine(host.Do(line));
+            try
+            {
+                Console.WriteLine(host.Do(line));
+            }
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("Can't read \"" + line + "\": use KEY[+KEY...] [frames], click NAME, set NAME VALUE or wait SECONDS.");
+            }
         }
         if (Runtime.quitRequested)
             Console.WriteLine("The game has quit.");

@@ -22,7 +22,7 @@ public static partial class Scene
         NewDoor(lair, "DoorToForge", 13, forge, 0, true);
         GameObject enemyBullet = BulletPrefab("EnemyBullet", true);
 
-        NewEnemy<Enemy>(crypt, "Skeleton", 6, 0, Waypoints(crypt, 0.5f, (3, 0), (9, 0)));
+        NewEnemy<Enemy>(crypt, "Skeleton", 6, 0, Waypoints(crypt, 1, (3, 0), (9, 0)));
         NewEnemy<Bat>(crypt, "Bat", 0, 4, Waypoints(crypt, 0.5f, (-3, 4), (3, 4)), fly: true);
         Ooze ooze = NewEnemy<Ooze>(crypt, "Ooze", -5, 0, Waypoints(crypt, 1, (-8, 0), (-3, 0)));
         Set(ooze, "playerCheck", Obj("PlayerCheck", ooze.transform, 0.5f, 0.3f).transform);
@@ -110,8 +110,8 @@ public static partial class Scene
         go.GetComponent<Animator>().AddClipEvent("Shoot", "DoShoot", 0.3f);
         T enemy = Add<T>(go, ("speed", 0.04f), ("gravity", -1f), ("terminalVelocity", 0.4f), ("useGravity", !fly), ("canPush", false),
             ("fallMask", (LayerMask)groundMask), ("forwardMask", (LayerMask)(1 << GroundLayer)), ("upMask", (LayerMask)groundMask));
-        if (enemy is Enemy e && waypoints != null)
-            e.waypoints = waypoints;
+        if (enemy is IFollower follower && waypoints != null)
+            follower.waypoints = waypoints;
         Body(enemy, halfWidth, height);
         if (contact)
             Add<BoxCollider2D>(go, ("size", new Vector2(halfWidth * 2 + 0.1f, height + 0.1f)), ("offset", new Vector2(0, height / 2)), ("isTrigger", true));
