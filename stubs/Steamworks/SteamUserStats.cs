@@ -6,7 +6,6 @@ namespace Steamworks
     public static class SteamUserStats
     {
         private static readonly HashSet<string> achieved = new HashSet<string>();
-        private static int stores;
 
         /// <summary>Marks the achievement as unlocked in memory.</summary>
         public static bool SetAchievement(string pchName)
@@ -17,10 +16,9 @@ namespace Steamworks
             return true;
         }
 
-        /// <summary>Would upload the stats; here it only counts the calls.</summary>
+        /// <summary>Would upload the stats; the unlocks are already kept.</summary>
         public static bool StoreStats()
         {
-            stores++;
             return true;
         }
 
@@ -31,17 +29,10 @@ namespace Steamworks
             return pchName != null;
         }
 
-        /// <summary>Host and tests: how many times StoreStats was called during the play.</summary>
-        public static int storeCount
-        {
-            get { return stores; }
-        }
-
-        /// <summary>Per-play state: nothing unlocked, nothing stored.</summary>
+        /// <summary>Per-play state: nothing unlocked.</summary>
         internal static void ResetState()
         {
             achieved.Clear();
-            stores = 0;
         }
     }
 }

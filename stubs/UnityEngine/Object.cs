@@ -71,12 +71,6 @@ namespace UnityEngine
                 Runtime.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (obj)
-                Runtime.DestroyNow(obj);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return Runtime.Instantiate(original, null, null);

@@ -56,12 +56,6 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
-
-        public bool isKinematic
-        {
-            get { return bodyType == RigidbodyType2D.Kinematic; }
-            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
     }
 
     public struct RaycastHit2D

@@ -14,11 +14,6 @@ namespace UnityEngine
             get { return inFixedStep ? fixedDeltaTime : fixedDeltaTime * timeScale; }
         }
 
-        public static float unscaledDeltaTime
-        {
-            get { return fixedDeltaTime; }
-        }
-
         public static float time
         {
             get { return (float)scaledTime; }

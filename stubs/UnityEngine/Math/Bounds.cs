@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Bounds (Unity engine): an axis-aligned box given by centre and size,
-// with its corners, point containment and overlap tests.
+// with its corners.
 namespace UnityEngine
 {
     public struct Bounds
@@ -41,28 +41,6 @@ namespace UnityEngine
         public Vector3 max
         {
             get { return centerValue + extentsValue; }
-        }
-
-        /// <summary>True when the point is inside or on the box.</summary>
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            return point.x >= lo.x && point.x <= hi.x
-                && point.y >= lo.y && point.y <= hi.y
-                && point.z >= lo.z && point.z <= hi.z;
-        }
-
-        /// <summary>True when the two boxes overlap or touch.</summary>
-        public bool Intersects(Bounds bounds)
-        {
-            Vector3 aMin = min;
-            Vector3 aMax = max;
-            Vector3 bMin = bounds.min;
-            Vector3 bMax = bounds.max;
-            return aMin.x <= bMax.x && aMax.x >= bMin.x
-                && aMin.y <= bMax.y && aMax.y >= bMin.y
-                && aMin.z <= bMax.z && aMax.z >= bMin.z;
         }
     }
 }

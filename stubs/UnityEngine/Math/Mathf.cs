@@ -1,17 +1,12 @@
 // Stand-in for UnityEngine.Mathf (Unity engine): float maths helpers (clamping, interpolation,
-// rounding to int, trigonometry) over System.Math.
+// rounding to int) over System.Math.
 using System;
 
 namespace UnityEngine
 {
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-        public const float Deg2Rad = (float)(Math.PI / 180.0);
-        public const float Rad2Deg = (float)(180.0 / Math.PI);
         public const float Infinity = float.PositiveInfinity;
-        /// <summary>The smallest positive float.</summary>
-        public const float Epsilon = float.Epsilon;
 
         public static float Abs(float f)
         {
@@ -66,16 +61,6 @@ namespace UnityEngine
             return (int)Math.Round(f, MidpointRounding.ToEven);
         }
 
-        public static int FloorToInt(float f)
-        {
-            return (int)Math.Floor(f);
-        }
-
-        public static int CeilToInt(float f)
-        {
-            return (int)Math.Ceiling(f);
-        }
-
         public static float Min(float a, float b)
         {
             return a < b ? a : b;
@@ -96,37 +81,5 @@ namespace UnityEngine
             return a > b ? a : b;
         }
 
-        /// <summary>1 for zero or positive, -1 for negative.</summary>
-        public static float Sign(float f)
-        {
-            return f >= 0f ? 1f : -1f;
-        }
-
-        public static float Sqrt(float f)
-        {
-            return (float)Math.Sqrt(f);
-        }
-
-        /// <summary>True when a and b differ by less than a millionth of the larger magnitude (or a tiny absolute amount).</summary>
-        public static bool Approximately(float a, float b)
-        {
-            float tolerance = Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8f);
-            return Abs(b - a) < tolerance;
-        }
-
-        public static float Sin(float f)
-        {
-            return (float)Math.Sin(f);
-        }
-
-        public static float Cos(float f)
-        {
-            return (float)Math.Cos(f);
-        }
-
-        public static float Atan2(float y, float x)
-        {
-            return (float)Math.Atan2(y, x);
-        }
     }
 }

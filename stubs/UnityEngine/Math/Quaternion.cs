@@ -75,40 +75,6 @@ namespace UnityEngine
             return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
 
-        /// <summary>Angles in degrees, each in [0, 360), such that Euler(angles) gives this rotation.</summary>
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                Quaternion q = Normalize(this);
-                // Entries of the rotation matrix Ry * Rx * Rz that the angles are read from.
-                float m02 = 2f * (q.x * q.z + q.y * q.w);
-                float m10 = 2f * (q.x * q.y + q.z * q.w);
-                float m11 = 1f - 2f * (q.x * q.x + q.z * q.z);
-                float m12 = 2f * (q.y * q.z - q.x * q.w);
-                float m22 = 1f - 2f * (q.x * q.x + q.y * q.y);
-                float m00 = 1f - 2f * (q.y * q.y + q.z * q.z);
-                float m20 = 2f * (q.x * q.z - q.y * q.w);
-
-                float sinX = Math.Clamp(-m12, -1f, 1f);
-                double ax = Math.Asin(sinX);
-                double ay;
-                double az;
-                if (Math.Abs(sinX) < 0.99999f)
-                {
-                    ay = Math.Atan2(m02, m22);
-                    az = Math.Atan2(m10, m11);
-                }
-                else
-                {
-                    // Gimbal lock: Y and Z turn about the same axis, so put it all in Y.
-                    ay = Math.Atan2(-m20, m00);
-                    az = 0.0;
-                }
-                return new Vector3(ToDegrees360(ax), ToDegrees360(ay), ToDegrees360(az));
-            }
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(

@@ -26,7 +26,5 @@ namespace UnityEngine.UI
             get { return content; }
             set { content = value ?? ""; }
         }
-
-        public int fontSize { get; set; } = 14;
     }
 }
