@@ -15,9 +15,6 @@ public static partial class Scene
 
     public static void Build()
     {
-        string[] layers = { "Ground", "Player", "Enemy", "Pickup", "Bullet", "Platform", "Crate", "Waypoint" };
-        for (int i = 0; i < layers.Length; i++)
-            LayerMask.layerNames[GroundLayer + i] = layers[i];
         Physics2D.IgnoreLayerCollision(BulletLayer, PickupLayer);
         Physics2D.IgnoreLayerCollision(BulletLayer, WaypointLayer);
         Physics2D.IgnoreLayerCollision(BulletLayer, BulletLayer);
