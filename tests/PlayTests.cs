@@ -391,7 +391,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void DustDisappearsAndThePickupSoundComesBackToItsPickup()
+    public void DustDisappearsThePickupSoundComesBackAndWaterSplashes()
     {
         Host host = NewGame();
         host.Do("D 20");
@@ -407,5 +407,10 @@ public class PlayTests
         Assert.True(sound.isPlaying);
         host.Do("wait 0.5");
         Assert.Equal(gun.transform, sound.transform.parent);
+
+        GameManager.Instance.GoToRoom(GameManager.Instance.rooms[2]);
+        At(7.2f);
+        host.Do("D 5");
+        Assert.True(Named<Water>("Pond").GetComponent<AudioSource>().isPlaying);
     }
 }
