@@ -20,12 +20,11 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         public float pitch = 1;
-        public bool loop;
 
         /// <summary>True for the length of what it plays, on unscaled time.</summary>
         public bool isPlaying
         {
-            get { return isActiveAndEnabled && (Time.unscaledTime < playingUntil || (loop && playingUntil >= 0 && clip)); }
+            get { return isActiveAndEnabled && Time.unscaledTime < playingUntil; }
         }
 
         public void Play()

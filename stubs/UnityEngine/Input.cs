@@ -8,7 +8,6 @@ namespace UnityEngine
         private static HashSet<KeyCode> held = new HashSet<KeyCode>();
         private static HashSet<KeyCode> down = new HashSet<KeyCode>();
         private static HashSet<KeyCode> up = new HashSet<KeyCode>();
-        private static Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static bool GetKey(KeyCode key)
         {
@@ -29,8 +28,6 @@ namespace UnityEngine
 
         public static float GetAxis(string axisName)
         {
-            if (axes.TryGetValue(axisName, out float value))
-                return value;
             if (axisName == "Horizontal")
                 return Direction(KeyCode.RightArrow, KeyCode.D, KeyCode.LeftArrow, KeyCode.A);
             if (axisName == "Vertical")
@@ -62,12 +59,6 @@ namespace UnityEngine
                 up.Add(key);
         }
 
-        /// <summary>Host: an axis other than the arrow and WASD ones (0 unless set).</summary>
-        public static void SetAxis(string axisName, float value)
-        {
-            axes[axisName] = value;
-        }
-
         internal static void EndFrame()
         {
             down.Clear();
@@ -79,7 +70,6 @@ namespace UnityEngine
             held.Clear();
             down.Clear();
             up.Clear();
-            axes.Clear();
         }
     }
 }
