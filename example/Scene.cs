@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public static partial class Scene
 {
-    public const int GroundLayer = 8, PlayerLayer = 9, EnemyLayer = 10, PickupLayer = 11, BulletLayer = 12, PlatformLayer = 13, CrateLayer = 14, WaypointLayer = 15;
+    private const int GroundLayer = 8, PlayerLayer = 9, EnemyLayer = 10, PickupLayer = 11, BulletLayer = 12, PlatformLayer = 13, CrateLayer = 14, WaypointLayer = 15;
 
     private static GameObject managers;
 
@@ -27,7 +27,7 @@ public static partial class Scene
     }
 
     #region Helpers
-    public static GameObject Obj(string name, Transform parent, float x = 0, float y = 0)
+    private static GameObject Obj(string name, Transform parent, float x = 0, float y = 0)
     {
         var go = new GameObject(name);
         if (parent != null)
@@ -36,7 +36,7 @@ public static partial class Scene
         return go;
     }
 
-    public static T Add<T>(GameObject go, params (string, object)[] fields) where T : Component
+    private static T Add<T>(GameObject go, params (string, object)[] fields) where T : Component
     {
         T c = go.AddComponent<T>();
         foreach (var (field, value) in fields)
@@ -44,17 +44,17 @@ public static partial class Scene
         return c;
     }
 
-    public static void Set(object target, string field, object value)
+    private static void Set(object target, string field, object value)
     {
         Runtime.Set(target, field, value);
     }
 
-    public static AudioClip Clip(string name, float seconds)
+    private static AudioClip Clip(string name, float seconds)
     {
         return AudioClip.Create(name, (int)(seconds * 1000), 1, 1000, false);
     }
 
-    public static Sprite Art(string name)
+    private static Sprite Art(string name)
     {
         return new Sprite { name = name };
     }

@@ -5,7 +5,7 @@ public static partial class Scene
 {
     private static readonly List<Room> rooms = new List<Room>();
     private static readonly List<GameObject> tracked = new List<GameObject>();
-    public static Player player;
+    private static Player player;
 
     private static readonly int groundMask = 1 << GroundLayer | 1 << PlatformLayer | 1 << CrateLayer;
 

@@ -127,7 +127,6 @@ namespace TMPro
 
                 characters[i] = new TMP_CharacterInfo
                 {
-                    character = c,
                     bottomLeft = bottomLeft,
                     topRight = topRight,
                     isVisible = !char.IsWhiteSpace(c),

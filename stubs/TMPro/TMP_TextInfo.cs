@@ -18,7 +18,6 @@ namespace TMPro
 
     public struct TMP_CharacterInfo
     {
-        public char character;
         public Vector3 bottomLeft;
         public Vector3 topRight;
         public bool isVisible;
