@@ -23,7 +23,7 @@ public static partial class Scene
         GameObject enemyBullet = BulletPrefab("EnemyBullet", true);
 
         NewEnemy<Enemy>(crypt, "Skeleton", 6, 0, Waypoints(crypt, 1, (3, 0), (9, 0)));
-        NewEnemy<Bat>(crypt, "Bat", 0, 4, Waypoints(crypt, 0.5f, (-3, 4), (3, 4)), fly: true);
+        NewEnemy<Bat>(crypt, "Bat", 0, 4, Waypoints(crypt, 0.5f, (-3, 4.5f), (3, 4.5f)), fly: true);
         Ooze ooze = NewEnemy<Ooze>(crypt, "Ooze", -5, 0, Waypoints(crypt, 1, (-8, 0), (-3, 0)));
         Set(ooze, "playerCheck", Obj("PlayerCheck", ooze.transform, 0.5f, 0.3f).transform);
         Set(ooze, "mask", (LayerMask)(playerMask | 1 << GroundLayer));
@@ -36,7 +36,7 @@ public static partial class Scene
         kamikaze.target = player.transform;
         kamikaze.explosion = ExplosionPrefab("KamikazeBlast");
 
-        Ghost patrol = NewEnemy<Ghost>(tower, "Ghost", -4, 4, Waypoints(tower, 1, (-6, 4), (-2, 4)), fly: true);
+        Ghost patrol = NewEnemy<Ghost>(tower, "Ghost", -4, 4, Waypoints(tower, 1, (-6, 4.5f), (-2, 4.5f)), fly: true);
         Ghost chaser = NewEnemy<Ghost>(tower, "Wraith", -12, 5, null, fly: true);
         foreach (Ghost ghost in new[] { patrol, chaser })
         {
@@ -45,7 +45,7 @@ public static partial class Scene
             ghost.speed = 0.03f;
             ghost.GetComponent<Animator>().AddClipEvent("Shoot", "ShootNow", 0.2f);
         }
-        var saw = NewEnemy<Buzzsaw>(tower, "Buzzsaw", -8, 1, Waypoints(tower, 0.5f, (-9, 1), (-5, 1)), fly: true);
+        var saw = NewEnemy<Buzzsaw>(tower, "Buzzsaw", -8, 1, Waypoints(tower, 0.5f, (-9, 1.5f), (-5, 1.5f)), fly: true);
         Add<Hazard>(saw.gameObject);
         var stalactite = NewEnemy<ActiveHazard>(tower, "Stalactite", 0, 6.5f, null, fly: true);
         Set(stalactite, "entityMask", (LayerMask)playerMask);
@@ -88,7 +88,7 @@ public static partial class Scene
         var shields = new[] { NewEnemy<Shield>(lair, "BossShieldL", -2, 0, null, contact: false), NewEnemy<Shield>(lair, "BossShieldR", 2, 0, null, contact: false) };
 
         Boss boss = NewEnemy<Boss>(lair, "Boss", 0, 0, null, 1, 3);
-        boss.maxHealth = 10;
+        boss.maxHealth = boss.health = 10;
         boss.dieTime = 2;
         Set(boss, "generators", generators);
         Set(boss, "spikes", spikes.ToArray());
@@ -96,7 +96,6 @@ public static partial class Scene
         Set(boss, "spawners", spawners);
         Set(boss, "shields", shields);
         var animator = boss.GetComponent<Animator>();
-        animator.AddClipEvent("Shoot", "DoShoot", 0.5f);
         animator.AddClipEvent("Die", "InvokeEnd", 1f);
     }
 
@@ -122,7 +121,7 @@ public static partial class Scene
     {
         var list = new List<Waypoint>();
         foreach (var (x, y) in points)
-            list.Add(Add<Waypoint>(Trigger(room.staticObjectsParent.transform, "Waypoint", x, y + 0.5f, 0.2f, 0.2f, WaypointLayer), ("waitTime", wait)));
+            list.Add(Add<Waypoint>(Trigger(room.staticObjectsParent.transform, "Waypoint", x, y, 0.2f, 0.2f, WaypointLayer), ("waitTime", wait)));
         return list;
     }
 
@@ -160,7 +159,7 @@ public static partial class Scene
     private static Generator NewGenerator(Room room, string name, float x)
     {
         Generator generator = NewEnemy<Generator>(room, name, x, 0, null, 0.5f, 1.5f, contact: false);
-        generator.maxHealth = 3;
+        generator.maxHealth = generator.health = 3;
         var shields = new[] { NewEnemy<Shield>(room, name + "ShieldL", x - 1.5f, 0, null, 0.2f, 2, contact: false),
             NewEnemy<Shield>(room, name + "ShieldR", x + 1.5f, 0, null, 0.2f, 2, contact: false) };
         Set(generator, "shields", shields);

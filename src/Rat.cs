@@ -61,16 +61,16 @@ public class Rat : Enemy
 
     public override void Die()
     {
-        // Setting health to -1 first makes repeat calls do nothing, so only one explosion spawns
-        // even if several collisions arrive.
+        // Setting health to -1 after Enemy.Die (which sets it to 0) makes repeat calls do nothing,
+        // so only one explosion spawns even if several collisions arrive.
         if (health >= 0)
         {
-            health = -1;
             if (explosion)
             {
                 Instantiate(explosion, transform.position, Quaternion.identity);
             }
             base.Die();
+            health = -1;
         }
     }
 

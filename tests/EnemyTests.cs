@@ -42,6 +42,9 @@ public class EnemyTests
         At(-1);
         host.Do("wait 0.5");
         Assert.True(LocalX(skeleton) < 6);
+        Assert.Equal(0f, skeleton.transform.position.y);
+        Runtime.Step();
+        Assert.Equal(0f, skeleton.transform.position.y);
         host.Do("wait 1.1");
         Assert.False(skeleton.canMove);
         host.Do("wait 1");
@@ -181,6 +184,9 @@ public class EnemyTests
         var boss = Named<Boss>("Boss");
         At(11);
         host.Do("wait 1.1");
+        Runtime.Set(boss, "nextAttack", 100f);
+        boss.Hit(Vector3.zero, 1);
+        Assert.Equal(9, boss.health);
         Named<Generator>("GeneratorL").Hit(Vector3.zero, 3);
         host.Do("wait 1.1");
         Assert.Equal(2, boss.level);
@@ -189,12 +195,19 @@ public class EnemyTests
         Assert.Equal(3, boss.level);
         Runtime.Set(boss, "nextAttack", 0f);
         host.Do("wait 0.6");
-        Assert.NotEmpty(Object.FindObjectsOfType<Rat>());
+        Object.FindObjectsOfType<Rat>().Single().Hit(Vector3.zero, 1, null, true);
         Runtime.Set(boss, "shieldDownAfter", 0f);
         host.Do("wait 0.1");
         Assert.Contains(Object.FindObjectsOfType<Shield>(), s => !(bool)Runtime.Get(s, "up"));
 
+        host.Do("wait 1.5");
+        // The first rat is gone by now and the next blows up here: the boss's death sets off neither.
+        foreach (Rat rat in Object.FindObjectsOfType<Rat>())
+            rat.Hit(Vector3.zero, 1, null, true);
+        int blasts = Object.FindObjectsOfType<Explosion>().Length;
         boss.Hit(Vector3.zero, 10);
+        Assert.Equal(blasts, Object.FindObjectsOfType<Explosion>().Length);
+        Assert.Empty(Runtime.exceptions);
         host.Do("wait 1.1");
         Assert.Equal(Panel.Dialog, UIManager.currentPanel);
         Assert.Equal(Localizer.Instance.Get("ending") + " ", Scene.dialogText.text);

@@ -12,11 +12,13 @@ namespace UnityEngine.Events
     {
         protected readonly List<Delegate> listeners = new List<Delegate>();
 
-        /// <summary>Listeners added or removed while the event runs take effect from the next call.</summary>
+        /// <summary>Listeners added or removed while the event runs take effect from the next call;
+        /// one whose target is a destroyed object is skipped.</summary>
         protected void Call(params object[] args)
         {
             foreach (Delegate d in listeners.ToArray())
-                Runtime.Guard(() => d.DynamicInvoke(args));
+                if (!(d.Target is Object target) || target)
+                    Runtime.Guard(() => d.DynamicInvoke(args));
         }
     }
 
