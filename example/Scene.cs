@@ -96,8 +96,8 @@ public static partial class Scene
         var tracks = new List<Track>();
         foreach (MusicStyle style in System.Enum.GetValues(typeof(MusicStyle)))
             tracks.Add(new Track { name = style + " theme", style = style, clip = Clip(style + " theme", 120) });
-        var music = Add<AudioSource>(Obj("Music", managers.transform));
-        var ambient = Add<AudioSource>(Obj("Ambient", managers.transform));
+        var music = Add<AudioSource>(Obj("Music", managers.transform), ("loop", true));
+        var ambient = Add<AudioSource>(Obj("Ambient", managers.transform), ("loop", true));
         Add<AudioManager>(managers, ("playlist", tracks), ("musicSource", music), ("ambientSource", ambient),
             ("ambient", new List<Track> { new Track { name = "Wind", style = MusicStyle.Wilderness, clip = Clip("Wind", 60) } }));
     }

@@ -125,6 +125,7 @@ public class Room : MonoBehaviour
 
         if(_checkPoint != null)
             _checkPoint.parent = transform;
+        checkPoint = _checkPoint;
         inited = true;
     }
 

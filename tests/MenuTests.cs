@@ -240,6 +240,7 @@ public class MenuTests
         host.Do("click Quit");
         host.Do("click No");
         Assert.False(Runtime.quitRequested);
+        Assert.Equal("NewGame", EventSystem.current.currentSelectedGameObject.name);
         host.Do("click Quit");
         host.Do("click Yes");
         Assert.True(Runtime.quitRequested);

@@ -300,6 +300,7 @@ public class PartsTests
             dialogs = { new GameObject("D", typeof(Dialog)) }, statics = { new GameObject("S") }, entrances = { new GameObject("B"), new GameObject("A") };
         Transform checkpoint = new GameObject("Checkpoint").transform;
         entities[1].transform.position = new Vector3(3, 4, 0);
+        checkpoint.position = new Vector3(5, 1, 0);
 
         room.Create(entities, powerUps, dialogs, statics, entrances, checkpoint);
 
@@ -316,6 +317,12 @@ public class PartsTests
         Under(room.gameObject, entrances.Append(checkpoint.gameObject).ToArray());
         Assert.True(entities[1].transform.position == new Vector3(3, 4, 0));
         Assert.True((bool)Runtime.Get(room, "inited"));
+        var player = new GameObject("Player");
+        player.SetActive(false);
+        Runtime.Set(room, "_player", player.AddComponent<Player>());
+        room.startFromCheckpoint = true;
+        room.SetPlayer();
+        Assert.True(player.transform.position == checkpoint.position);
         Assert.DoesNotContain(log, l => l.StartsWith("Error: "));
     }
 }

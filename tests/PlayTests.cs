@@ -343,12 +343,15 @@ public class PlayTests
     public void MusicFollowsTheRoomAndGoesBackToTheMenuAfterDeath()
     {
         Host host = NewGame();
-        string Music() => ((AudioSource)Runtime.Get(AudioManager.Instance, "musicSource")).clip.name;
+        var source = (AudioSource)Runtime.Get(AudioManager.Instance, "musicSource");
+        string Music() => source.clip.name;
         Assert.Equal("Castle theme", Music());
         At(12);
         host.Do("D 10");
         host.Do("wait 2");
         Assert.Equal("Dungeon theme", Music());
+        host.Do("wait 121");
+        Assert.True(source.isPlaying);
 
         player.Hit(Vector3.zero, 3, null, true);
         host.Do("wait 0.1");

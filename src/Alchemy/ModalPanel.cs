@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Alchemy
@@ -63,7 +64,11 @@ namespace Alchemy
 		void ShowNext()
 		{
 			if (queue.Count == 0)
+			{
+				// Nothing left to show: the panel beneath takes its focus back.
+				EventSystem.current.SetSelectedGameObject(null);
 				return;
+			}
 
 			current = queue.Dequeue();
 			questionText.text = current.text;

@@ -20,8 +20,9 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         public float pitch = 1;
+        public bool loop;
 
-        /// <summary>True for the length of what it plays, on unscaled time.</summary>
+        /// <summary>True for the length of what it plays, on unscaled time; a looping source plays on until stopped.</summary>
         public bool isPlaying
         {
             get { return isActiveAndEnabled && Time.unscaledTime < playingUntil; }
@@ -29,7 +30,7 @@ namespace UnityEngine
 
         public void Play()
         {
-            playingUntil = clip ? Time.unscaledTime + clip.length : -1;
+            playingUntil = !clip ? -1 : loop ? float.PositiveInfinity : Time.unscaledTime + clip.length;
         }
 
         public void PlayOneShot(AudioClip shot)
