@@ -26,6 +26,7 @@ public class Rat : Enemy
 
     [SerializeField]
     float triggerDistance = 0.1f;
+    bool exploded;
 
     public override void Start()
     {
@@ -61,16 +62,16 @@ public class Rat : Enemy
 
     public override void Die()
     {
-        // Setting health to -1 after Enemy.Die (which sets it to 0) makes repeat calls do nothing,
+        // The first call explodes and dies whatever health the hit left; repeat calls do nothing,
         // so only one explosion spawns even if several collisions arrive.
-        if (health >= 0)
+        if (!exploded)
         {
+            exploded = true;
             if (explosion)
             {
                 Instantiate(explosion, transform.position, Quaternion.identity);
             }
             base.Die();
-            health = -1;
         }
     }
 
@@ -135,6 +136,7 @@ public class Rat : Enemy
     {
         base.Reset();
         enabled = true;
+        exploded = false;
     }
 
     protected override void Update()

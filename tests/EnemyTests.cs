@@ -101,6 +101,15 @@ public class EnemyTests
         host.Do("wait 2");
         Assert.Contains("Rat died", Play.log);
         Assert.False(rat.gameObject.activeSelf);
+
+        // Back in the room, a shot of 2 on its 1 health still blows it up once and removes it.
+        GameManager.Instance.currentRoom.ResetRoom();
+        int blasts = Object.FindObjectsOfType<Explosion>().Length;
+        rat.Hit(Vector3.zero, 2, null, true);
+        rat.Die();
+        Assert.Equal(blasts + 1, Object.FindObjectsOfType<Explosion>().Length);
+        host.Do("wait 2");
+        Assert.False(rat.gameObject.activeSelf);
     }
 
     [Fact]
