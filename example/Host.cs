@@ -90,7 +90,7 @@ public class Host
         return Find<Button>(button).GetComponentInChildren<Text>().text;
     }
 
-    /// <summary>A pointer click: Mouse0 goes down, the button is selected and clicked, Mouse0 comes up.</summary>
+    /// <summary>A pointer click: Mouse0 goes down and the button is selected; as Mouse0 comes up it is clicked.</summary>
     private static void Click(string name)
     {
         Button button = Find<Button>(name);
@@ -106,9 +106,9 @@ public class Host
         }
         Input.Press(KeyCode.Mouse0);
         button.Select();
-        button.onClick.Invoke();
         Runtime.Step();
         Input.Release(KeyCode.Mouse0);
+        button.onClick.Invoke();
         Runtime.Step();
     }
 

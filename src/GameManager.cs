@@ -119,6 +119,7 @@ public class GameManager : Singleton<GameManager>
         // ClearSave resets stats, pickups and dialogs before the first room is entered. SaveGame
         // then writes Saved=1 with Checkpoint -1, so Continue starts from firstRoom.
         ClearSave();
+        ended = false;
 
         // Only Normal unlocks the whole map; every other difficulty locks it.
         if (Settings.difficulty != Difficulty.Normal)

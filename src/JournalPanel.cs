@@ -163,9 +163,9 @@ public class JournalPanel : MonoBehaviour {
                 // Unlocked text is a localization key; locked text is shown as written.
                 string txt = journal[i].active ? Singleton<Localizer>.Instance.Get(journal[i].text, "-") : journal[i].defaultLockedText;
 
-                if (journal[i].active) {
-                    // Localized text is expected to hold a ']'; the part after the first ']' is
-                    // shown.
+                if (journal[i].active && txt.Contains("]")) {
+                    // Localized text holding a ']' shows the part after the first ']'; text
+                    // without one is shown whole.
                     txt = txt.Split(']')[1];
                 }
                 if (txt.Contains("(")) {

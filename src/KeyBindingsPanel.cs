@@ -14,8 +14,8 @@ public class KeyBindingsPanel : MonoBehaviour
     [SerializeField] private Button resetButton;
     [SerializeField] private GameObject setKeyPanel;
     /// <summary>
-    /// False from the moment the capture panel opens until some key is released, so the press that
-    /// opened it is not captured as the new key.
+    /// False from the moment the capture panel opens with a key still held until some key is
+    /// released, so the press that opened it is not captured as the new key.
     /// </summary>
     private bool canSet = true;
     private Key keyToSet;
@@ -80,11 +80,11 @@ public class KeyBindingsPanel : MonoBehaviour
     }
     private IEnumerator ActivateKeyPanel()
     {
-        // The panel opens and capture is blocked at the end of the frame. The next Update then
-        // sees canSet false while the opening key is still held.
+        // The panel opens at the end of the frame. Capture is blocked while the opening key is still
+        // held (a submit key); a mouse click has already been released, so the next press binds.
         yield return new WaitForEndOfFrame();
         setKeyPanel.SetActive(true);
-        canSet = false;
+        canSet = !Input.anyKey;
     }
     private void SetKey(KeyCode key)
     {

@@ -138,7 +138,9 @@ public class Player : Entity {
 
         cont.ResetKeys();
         controller.Stop();
-        upperBody.Stop();
+        if (upperBody) {
+            upperBody.Stop();
+        }
 
         moveInput = Vector2.zero;
     }
@@ -185,7 +187,10 @@ public class Player : Entity {
 
         // Always ends fully visible whatever toggle it stopped on.
         rend.color = Color.white;
-        bodyRend.color = rend.color;
+
+        if (bodyRend) {
+            bodyRend.color = rend.color;
+        }
     }
     #endregion
 
@@ -240,7 +245,9 @@ public class Player : Entity {
             controller.PlayStepSound(0.9f, 1f);
         }
 
-        upperBody.Push(pushing && moveInput.y == 0);
+        if (upperBody) {
+            upperBody.Push(pushing && moveInput.y == 0);
+        }
 
         if (cont.jump.up && moveInput.y > 0) {
             // Releasing jump while rising cuts speed to two thirds, giving variable jump height.

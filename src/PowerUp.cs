@@ -67,6 +67,11 @@ public class PowerUp : MonoBehaviour, IResetable {
     }
 
     protected virtual void OnTriggerEnter2D(Collider2D collision) {
+        // Only the player collects; anything else entering the trigger is ignored.
+        if (!collision.GetComponent<Player>()) {
+            return;
+        }
+
         if (source && pickupSound) {
             // Detaching the audio source lets the sound keep playing after the pickup is
             // deactivated.

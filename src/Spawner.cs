@@ -64,8 +64,8 @@ public class Spawner: Entity
         clearEnemies.Invoke();
     }
     /// <summary>
-    /// Kills the enemy if it is still alive, then destroys it only while tracked. A repeated call
-    /// finds it gone from the list and destroys nothing.
+    /// Kills the enemy if it is still alive, then destroys it and drops its clearEnemies listener
+    /// only while tracked. A repeated call finds it gone from the list and destroys nothing.
     /// </summary>
     void RemoveEnemy(Entity e)
     {
@@ -75,6 +75,7 @@ public class Spawner: Entity
         if(enemies.Contains(e))
         {
             enemies.Remove(e);
+            clearEnemies.RemoveListener(e.Die);
             Destroy(e.gameObject);
         }
     }

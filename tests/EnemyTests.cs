@@ -183,6 +183,7 @@ public class EnemyTests
         spawner.clearEnemies.Invoke();
         host.Do("wait 1.1");
         Assert.Empty(Object.FindObjectsOfType<Rat>());
+        Assert.Empty((System.Collections.IList)Runtime.Get(spawner.clearEnemies, "listeners"));
         Assert.Contains("Error: Cannot spawn enemy with index 3! Max index is 0", Play.log);
     }
 
@@ -237,6 +238,16 @@ public class EnemyTests
         host.Do("wait 2");
         Assert.Equal(Panel.MainMenu, UIManager.currentPanel);
         Assert.False(video.isPlaying);
+
+        // A new game's first message closes back to play, not to the ending.
+        host.Do("click NewGame");
+        host.Do("click Yes");
+        host.Do("click Normal");
+        host.Do("wait 2");
+        UIManager.SetMessage("Hello");
+        host.Do("Return");
+        host.Do("wait 0.1");
+        Assert.Equal(Panel.InGame, UIManager.currentPanel);
     }
 
     [Fact]

@@ -141,6 +141,7 @@ public class MenuTests
         host.Do("Escape");
         host.Do("click Journal");
         var entry = On<TMPro.TextMeshProUGUI>("Entry");
+        var journal = (JournalEntry[])Runtime.Get(Object.FindObjectsOfType<JournalPanel>().Single(), "journal");
 
         Assert.StartsWith(" An old alchemist's gun", entry.text);
         host.Do("RightArrow");
@@ -158,6 +159,12 @@ public class MenuTests
         host.Do("wait 0.02");
         Steamworks.SteamUserStats.GetAchievement("JournalComplete", out bool scholar);
         Assert.True(scholar);
+
+        // Text with no ']', here a key with no localization entry, is shown whole.
+        journal[0].text = "lost page";
+        host.Do("click Journal");
+        Assert.Equal("lost page", entry.text);
+        Assert.Empty(Runtime.exceptions);
     }
 
     [Fact]

@@ -174,6 +174,16 @@ public class PlayTests
         Assert.Equal(3, player.health);
         Assert.False(player.lockMove);
 
+        // A player without an upper body walks, ends its blink and stops when a panel opens.
+        Runtime.Set(player, "upperBody", null);
+        Runtime.Set(player, "bodyRend", null);
+        host.Do("D 5");
+        player.Hit(Vector3.zero, 1, null, true);
+        host.Do("wait 1.5");
+        host.Do("Escape");
+        host.Do("click Resume");
+        Assert.Empty(Runtime.exceptions);
+
         player.Hit(Vector3.zero, 3, null, true);
         host.Do("wait 0.1");
         host.Do("click MainMenu");
@@ -185,6 +195,11 @@ public class PlayTests
     public void PowerUpPosesShowsItsMessageUnlocksItsPageAndCountsOnce()
     {
         Host host = NewGame();
+        // Only the player collects: another body falling through the gun leaves it uncounted.
+        float progress = Tracker.Instance.progress;
+        new GameObject("Stone", typeof(BoxCollider2D), typeof(Rigidbody2D)).transform.position = GameManager.Instance.rooms[0].powerUps[0].transform.position;
+        host.Do("wait 0.1");
+        Assert.Equal(progress, Tracker.Instance.progress);
         At(-5);
         host.Do("D 8");
         Assert.True(player.lockMove);

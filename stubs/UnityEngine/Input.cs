@@ -9,6 +9,9 @@ namespace UnityEngine
         private static HashSet<KeyCode> down = new HashSet<KeyCode>();
         private static HashSet<KeyCode> up = new HashSet<KeyCode>();
 
+        /// <summary>True while any key or mouse button is held.</summary>
+        public static bool anyKey { get { return held.Count > 0; } }
+
         public static bool GetKey(KeyCode key)
         {
             return held.Contains(key);
