@@ -18,8 +18,8 @@ public class Gun : MonoBehaviour
         Bullet b = Instantiate(bullet, muzzle.position, muzzle.rotation).GetComponent<Bullet>();
         b.Init(dir * bulletSpeed, hitPoint);
         // Dividing by |dir.x| keeps the travel distance along x the same. At lifetime 2, a dir.x
-        // of 0.5 lives 4 s.
-        Destroy(b.gameObject, bulletLifetime / Mathf.Abs(dir.x));
+        // of 0.5 lives 4 s; a straight up or down shot (dir.x 0) lives the plain lifetime.
+        Destroy(b.gameObject, dir.x != 0 ? bulletLifetime / Mathf.Abs(dir.x) : bulletLifetime);
     }
 
     public void Shoot(int dir)

@@ -217,9 +217,9 @@ public class JournalPanel : MonoBehaviour {
         if (Singleton<Controller>.Instance.right.down) { NextEntry(); }
 
         // Only full axis deflection scrolls, at two scrollbar units per second.
-        if (Input.GetAxis("Vertical") == 1) {
+        if (scroll && Input.GetAxis("Vertical") == 1) {
             scroll.value += Time.deltaTime * 2f;
-        } else if (Input.GetAxis("Vertical") == -1) {
+        } else if (scroll && Input.GetAxis("Vertical") == -1) {
             scroll.value -= Time.deltaTime * 2f;
         }
 

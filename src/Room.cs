@@ -90,12 +90,12 @@ public class Room : MonoBehaviour
 		{
 			if(t.localPosition.x < minX)
 				minX = t.localPosition.x;
-			else if(t.localPosition.x > maxX)
+			if(t.localPosition.x > maxX)
 				maxX = t.localPosition.x;
 
 			if(t.localPosition.y < minY)
 				minY = t.localPosition.y;
-			else if(t.localPosition.y > maxY)
+			if(t.localPosition.y > maxY)
 				maxY = t.localPosition.y;
 		}
         // Pulling in by half the view stops the view edge, not its centre, at the outermost ground
