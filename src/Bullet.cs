@@ -45,18 +45,18 @@ public class Bullet : MonoBehaviour
 
         if (canHit)
         {
-            var controller = collision.gameObject.GetComponent<Entity>();
+            var entity = collision.gameObject.GetComponent<Entity>();
 
-            if (controller)
-                controller.Hit(transform.position, hitPoint);
+            if (entity)
+                entity.Hit(transform.position, hitPoint);
         }
 
         if (destroyEffect)
         {
-            var bullet = Instantiate(destroyEffect, collision.contacts[0].point, Quaternion.identity).GetComponent<Explosion>();
-            bullet.transform.up = collision.contacts[0].normal;
+            var explosion = Instantiate(destroyEffect, collision.contacts[0].point, Quaternion.identity).GetComponent<Explosion>();
+            explosion.transform.up = collision.contacts[0].normal;
             // The explosion deals the same hit points as the bullet.
-            bullet.hitPonint = hitPoint;
+            explosion.hitPonint = hitPoint;
         }
 
         Destroy(gameObject);

@@ -64,10 +64,10 @@ public class Enemy : Entity, IFollower
         if (health <= 0)
             return;
 
-        var ctrl = collision.GetComponent<Entity>();
+        var entity = collision.GetComponent<Entity>();
 
-        if (ctrl)
-            ctrl.Hit(transform.position, hitPoint);
+        if (entity)
+            entity.Hit(transform.position, hitPoint);
     }
 
     public override void Reset()

@@ -293,17 +293,17 @@ public class Entity : MonoBehaviour, IResetable
                     pushing = true;
 
 
-                    Entity ent2 = ray.collider.GetComponent<Entity>();
+                    Entity other = ray.collider.GetComponent<Entity>();
                     // Enemies and buzzsaws are never pushed.
-                    if(canPush && ent2 && ent2 != this && ent2 != ent && !(ent2 is Enemy) && !(ent2 is Buzzsaw) && ent2.Forward(dir, this))
+                    if(canPush && other && other != this && other != ent && !(other is Enemy) && !(other is Buzzsaw) && other.Forward(dir, this))
                     {
                         if (this is Player)
                         {
-                            ent2.beingPushed = true;
+                            other.beingPushed = true;
                         }
-                        ent2.transform.Translate(dir);
-                        ent2.toBeMoved = dir;
-                        ent2.moveCount = 0;
+                        other.transform.Translate(dir);
+                        other.toBeMoved = dir;
+                        other.moveCount = 0;
                         moveCount = 0;
                         break;
                     }else if (ray.distance == 0)

@@ -25,12 +25,12 @@ public class Local : MonoBehaviour
         // translated text.
         textName = txt.text;
 
-        OnLaguageChange();
+        OnLanguageChange();
 
-        localizer.langaugeChangedAction += OnLaguageChange;
+        localizer.languageChangedAction += OnLanguageChange;
     }
 
-    public void OnLaguageChange()
+    public void OnLanguageChange()
     {
         txt.text = localizer.Get(textName, localizer.currentLanguage);
     }
@@ -43,7 +43,7 @@ public class Local : MonoBehaviour
 public class Localizer : Singleton<Localizer>
 {
     public string currentLanguage = "En";
-    public UnityEngine.Events.UnityAction langaugeChangedAction;
+    public UnityEngine.Events.UnityAction languageChangedAction;
 
     private Dictionary<string, LocalText> texts;
 
@@ -81,8 +81,8 @@ public class Localizer : Singleton<Localizer>
     {
         currentLanguage = lang;
 
-        if (langaugeChangedAction != null)
-            langaugeChangedAction();
+        if (languageChangedAction != null)
+            languageChangedAction();
     }
 }
 

@@ -66,7 +66,7 @@ public class Player : Entity {
 
     #region List Vars
     private List<GameObject> walkDust = new List<GameObject>();
-    private List<GameObject> doubjeJumpDust = new List<GameObject>();
+    private List<GameObject> doubleJumpDust = new List<GameObject>();
     #endregion
     #endregion
 
@@ -371,15 +371,15 @@ public class Player : Entity {
     }
 
     public void Jump() {
-        for (int a = 0; a < doubjeJumpDust.Count; a++) {
-            if (!doubjeJumpDust[a].gameObject.activeSelf) {
-                doubjeJumpDust[a].gameObject.SetActive(true);
-                doubjeJumpDust[a].transform.position = transform.position;
+        for (int a = 0; a < doubleJumpDust.Count; a++) {
+            if (!doubleJumpDust[a].gameObject.activeSelf) {
+                doubleJumpDust[a].gameObject.SetActive(true);
+                doubleJumpDust[a].transform.position = transform.position;
                 return;
             }
         }
 
-        doubjeJumpDust.Add(Instantiate(doubleJumpDustPrefab, transform.position, Quaternion.identity));
+        doubleJumpDust.Add(Instantiate(doubleJumpDustPrefab, transform.position, Quaternion.identity));
     }
 
     public void UpdateWallJumpCount(int amount = 1) {

@@ -41,10 +41,10 @@ public class Spawner: Entity
     /// </summary>
     void Spawn(GameObject enemy)
     {
-        Entity instant = Instantiate(enemy, transform.position, transform.rotation).GetComponent<Entity>();
-        enemies.Add(instant);
-        clearEnemies.AddListener(instant.Die);
-        instant.diedEvent.AddListener(RemoveEnemy);
+        Entity instance = Instantiate(enemy, transform.position, transform.rotation).GetComponent<Entity>();
+        enemies.Add(instance);
+        clearEnemies.AddListener(instance.Die);
+        instance.diedEvent.AddListener(RemoveEnemy);
     }
 
     public override void Reset()

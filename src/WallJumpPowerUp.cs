@@ -7,12 +7,12 @@ public class WallJumpPowerUp : PowerUp {
     protected override void OnTriggerEnter2D(Collider2D collision) {
         base.OnTriggerEnter2D(collision);
 
-        Player P = collision.GetComponent<Player>();
+        Player p = collision.GetComponent<Player>();
 
-        if (P) {
-            P.PickUp(1);
-            P.SetPickup(GetComponent<SpriteRenderer>().sprite);
-            P.UpdateWallJumpCount(1);
+        if (p) {
+            p.PickUp(1);
+            p.SetPickup(GetComponent<SpriteRenderer>().sprite);
+            p.UpdateWallJumpCount(1);
 
             gameObject.SetActive(false);
             // Gives no achievement progress.
