@@ -23,11 +23,6 @@ public class AchievementTracker: Singleton<AchievementTracker>
 		{ AchievementType.BombPowerUp, false}, { AchievementType.DoubleJumpPowerUp, false}, {AchievementType.ExplosiveUpgradesComplete , false}, {AchievementType.FinishTheGame, false}, {AchievementType.FullCompletion, false}, {AchievementType.ItemsCollected, false}, {AchievementType.JournalComplete, false}, {AchievementType.JumpPowerUp, false},{AchievementType.LifeUpgradesComplete, false}, {AchievementType.MapComplete, false}, {AchievementType.PushPowerUp, false}, {AchievementType.SprintPowerUp, false}
 	};
 	
-	public AchievementTracker ()
-		: base()
-	{
-	}
-
 
 	private class Achievement_t
 	{		
@@ -139,7 +134,7 @@ public class AchievementTracker: Singleton<AchievementTracker>
 		
 
 		foreach(var s in achievements){
-			PlayerPrefs.SetInt(s.Key.ToString(), s.Value == true ? 1 : 0);	
+			PlayerPrefs.SetInt(s.Key.ToString(), s.Value ? 1 : 0);	
 		}
 
 		PlayerPrefs.SetInt("AchievementsSaved", 1);

@@ -71,7 +71,7 @@ public class Boss : Enemy
 
 	void ActivateSpikes(int count)
 	{
-		var selectedSpikes = Utils.PickRandom((Object[])spikes, count);
+		var selectedSpikes = Utils.PickRandom(spikes, count);
 
 		foreach(ActiveSpikes activeSpike in selectedSpikes){
 			activeSpike.Activate();
@@ -80,7 +80,7 @@ public class Boss : Enemy
 
 	void ActivateTurrets(int count = 1)
 	{
-		var selectedTurrets = Utils.PickRandom((Object[])turrets, count);
+		var selectedTurrets = Utils.PickRandom(turrets, count);
 
 		foreach(Turret turret in selectedTurrets){
 			turret.Activate();

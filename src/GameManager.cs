@@ -250,16 +250,14 @@ public class GameManager : Singleton<GameManager>
 
         foreach (Room r in rooms)
         {
+            foreach (PowerUp pu in r.powerUps)
             {
-                foreach (PowerUp pu in r.powerUps)
-                {
-                    // The key is the object's name plus its world position. Two pickups with the
-                    // same name need different positions, and moving one in the scene orphans its
-                    // saved key.
-                    PlayerPrefs.SetInt(pu.name + "_" + pu.transform.position.ToString(), 1);
-                    pu.active = true;
-                    pu.Reset();
-                }
+                // The key is the object's name plus its world position. Two pickups with the
+                // same name need different positions, and moving one in the scene orphans its
+                // saved key.
+                PlayerPrefs.SetInt(pu.name + "_" + pu.transform.position.ToString(), 1);
+                pu.active = true;
+                pu.Reset();
             }
 
             foreach (Dialog d in r.dialogs)
@@ -282,11 +280,9 @@ public class GameManager : Singleton<GameManager>
     {
         foreach (Room r in rooms)
         {
+            foreach (PowerUp pu in r.powerUps)
             {
-                foreach (PowerUp pu in r.powerUps)
-                {
-                    PlayerPrefs.SetInt(pu.name + "_" + pu.transform.position.ToString(), pu.active ? 1 : 0);
-                }
+                PlayerPrefs.SetInt(pu.name + "_" + pu.transform.position.ToString(), pu.active ? 1 : 0);
             }
 
             foreach (Dialog d in r.dialogs)
@@ -371,20 +367,18 @@ public class GameManager : Singleton<GameManager>
 
         foreach (Room r in rooms)
         {
+            foreach (PowerUp pu in r.powerUps)
             {
-                foreach (PowerUp pu in r.powerUps)
+                if (PlayerPrefs.HasKey(pu.name + "_" + pu.transform.position.ToString()))
                 {
-                    if (PlayerPrefs.HasKey(pu.name + "_" + pu.transform.position.ToString()))
-                    {
-                        pu.active = PlayerPrefs.GetInt(pu.name + "_" + pu.transform.position.ToString()) == 1;
+                    pu.active = PlayerPrefs.GetInt(pu.name + "_" + pu.transform.position.ToString()) == 1;
 
-                        pu.Reset();
-                    }
-                    else
-                    {
-                        // A missing key only logs; that object keeps its current state.
-                        Debug.LogError("Cannot find a key: " + pu.name + "_" + pu.transform.position.ToString());
-                    }
+                    pu.Reset();
+                }
+                else
+                {
+                    // A missing key only logs; that object keeps its current state.
+                    Debug.LogError("Cannot find a key: " + pu.name + "_" + pu.transform.position.ToString());
                 }
             }
 

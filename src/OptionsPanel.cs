@@ -102,7 +102,7 @@ public class OptionsPanel : MonoBehaviour
         if (PlayerPrefs.HasKey("bloom"))
         {
             // Stored as 1 or 0. With no saved value the toggle keeps its scene state.
-            bloomToggle.isOn = PlayerPrefs.GetInt("bloom") == 1 ? true : false;
+            bloomToggle.isOn = PlayerPrefs.GetInt("bloom") == 1;
         }
     }
     public void ChangeLanguage()
@@ -152,7 +152,7 @@ public class OptionsPanel : MonoBehaviour
         {
             // If this changes the toggle, its listener applies the current screen size and saves
             // before the chosen size is applied below.
-            windowToggle.isOn = PlayerPrefs.GetInt("windowMode") == 1 ? true : false;
+            windowToggle.isOn = PlayerPrefs.GetInt("windowMode") == 1;
         }
         if (Screen.resolutions.Contains(reso))
         {
@@ -233,7 +233,7 @@ public class OptionsPanel : MonoBehaviour
             bool wasSet = false;
             // The last listed mode is used as the display's largest.
             Resolution max = Screen.resolutions[Screen.resolutions.Length - 1];
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < resolutionDict.Count; i++)
             {
                 Vector2 current = resolutionDict[i];
                 // Vector2 components are whole numbers, so exact comparison with int sizes holds.

@@ -37,7 +37,6 @@ public class Rat : Enemy
         // A default mover turns toward the player once at start and then runs that way for good.
         if (defaultMove)
         {
-            Alchemy.Utils.SetObject(out Player player);
             transform.localScale = new Vector3((player.transform.position.x - transform.position.x) < 0 ? -1 : 1,1,1);
         }
     }
