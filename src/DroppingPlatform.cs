@@ -2,7 +2,7 @@ using Alchemy;
 using UnityEngine;
 
 /// <summary>
-/// Platform that falls down when playet walks on it
+/// Platform that falls down when player walks on it
 /// </summary>
 public class DroppingPlatform : ActiveHazard
 {

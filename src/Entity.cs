@@ -112,7 +112,7 @@ public class Entity : MonoBehaviour, IResetable
         }
     }
 
-    //Flishes back and forth on hit
+    //Flashes back and forth on hit
     protected virtual IEnumerator BlinkCoroutine(float blinkTime, float deltaBlink = 0.1f)
     {
         // Toggles between white and clear every deltaBlink; for example 1 second at 0.1 gives ten
